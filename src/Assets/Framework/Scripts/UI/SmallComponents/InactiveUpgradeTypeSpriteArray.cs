@@ -1,0 +1,6 @@
+namespace UI.SmallComponents
+{
+    public class InactiveUpgradeTypeSpriteArray : UpgradeTypeSpriteArray
+    {
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+[RequireComponent(typeof(RectTransform))]
+public class SafeAreaPanel : MonoBehaviour
+{
+    private RectTransform rectTramnsform;
+
+    private void Awake()
+    {
+        rectTramnsform = GetComponent<RectTransform>();
+        UpdateRectTransform();
+    }
+
+    private void UpdateRectTransform()
+    {
+        Rect safeArea = GetSafeArea();
+        UpdateRectTransform(safeArea);
+    }
+
+    private void UpdateRectTransform(Rect area)
+    {
+        var anchorMin = area.position;
+        var anchorMax = area.max;
+        anchorMin.x /= Screen.width;
+        anchorMin.y /= Screen.height;
+        anchorMax.x /= Screen.width;
+        anchorMax.y /= Screen.height;
+
+        rectTramnsform.anchorMin = anchorMin;
+        rectTramnsform.anchorMax = anchorMax;
+    }
+
+    private Rect GetSafeArea()
+    {
+        return Screen.safeArea;
+    }
+}
