@@ -4,6 +4,7 @@ using DB.Meta;
 using UI.Context;
 using UnityEngine;
 using DI;
+using MivatroDatabase;
 
 public class GameEvent_SpecialOffer : GameNotifyEvent
 {
@@ -11,7 +12,7 @@ public class GameEvent_SpecialOffer : GameNotifyEvent
 
     private bool m_needResetTimer;
 
-    private StoreItemMetaGrom m_storeItem;
+    private StoreItemMetaMivatro m_storeItem;
     private SpecialOffersManager m_offersMgr;
 
     private DateTime m_timer;
@@ -26,7 +27,7 @@ public class GameEvent_SpecialOffer : GameNotifyEvent
         return 7000;
     }
 
-    public void Init(StoreItemMetaGrom storeItem)
+    public void Init(StoreItemMetaMivatro storeItem)
     {
         m_storeItem = storeItem;
         m_offersMgr = DependencyInjector.Resolve<SpecialOffersManager>();

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using DB;
+using Enums = DB.Enums;
 using DB.Meta;
 using DB.Meta.SmallSerializables;
 using DI;

@@ -154,7 +154,7 @@ public static class InventoryUtils
         return !stringId.IsNullOrEmtpy() && stringId.Contains("car_drawing_") && int.TryParse(stringId.Replace("car_drawing_", string.Empty), out carId) ? carId : -1;
     }
 
-    public static bool ItemPredicate<T>(InventoryItem item, System.Predicate<T> predicate) where T : InventoryItem
+    public static bool ItemPredicate<T>(this InventoryItem item, System.Predicate<T> predicate) where T : InventoryItem
     {
         var it = item as T;
         if (it != null && predicate.Invoke(it))

@@ -9,6 +9,7 @@ using UI.Context;
 using UI.Context.Finish.Animations;
 using UnityEngine;
 
+[RequireComponent(typeof(RewardsAnimation))]
 public class UIRewardContext : BaseContext {
 	public AudioClip rewardClip;
 

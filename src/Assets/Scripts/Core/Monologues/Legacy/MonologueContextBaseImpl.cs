@@ -13,6 +13,7 @@ using UnityEngine;
 using Utils.CustomEvents;
 using DOTweenModuleUI = DG.Tweening.ShortcutExtensions46;
 
+[RequireComponent(typeof(CanvasGroup))]
 public class MonologueContextBaseImpl : BaseContext
 {
 	[Header("Monologue")]
