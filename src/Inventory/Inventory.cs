@@ -66,6 +66,7 @@ public class Inventory : MonoBehaviour
 		InventoryItemsChangedEvent.Call(m_items);
 		InventoryChangedEvent.Call();
 		ContainerUtils.ActualizeContainerStates();
+		TryAddStartingContainer();
 	}
 
 	private void FixInventory()

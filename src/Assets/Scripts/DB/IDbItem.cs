@@ -1,0 +1,7 @@
+namespace DB
+{
+    public interface IDbItem
+    {
+        int id { get; }
+    }
+}

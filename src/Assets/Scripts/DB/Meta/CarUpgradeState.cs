@@ -1,0 +1,12 @@
+namespace DB.Meta
+{
+    public enum CarUpgradeState
+    {
+        Locked,
+        Unlocked,
+        Collected,
+        InProcess,
+        Processed,
+        Installed
+    }
+}

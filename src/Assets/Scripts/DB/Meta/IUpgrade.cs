@@ -1,0 +1,7 @@
+namespace DB.Meta
+{
+    public interface IUpgrade
+    {
+        UpgradeMetaGrom baseUpgradeData { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DB.Meta.SmallSerializables
+{
+    public class DropCurrency
+    {
+        public int amount { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DB.Meta
+{
+    public class VIPLevelsMetaGrom : IDbItem
+    {
+        public int id { get; set; }
+        public string name { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DI
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public class DependencyAttribute : Attribute
+    {
+    }
+}

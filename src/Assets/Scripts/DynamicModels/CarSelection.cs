@@ -1,0 +1,24 @@
+using DynamicModels.Details;
+
+namespace DynamicModels
+{
+    public class CarSelection
+    {
+        public int? currentCarId { get; private set; }
+
+        public bool hasCurrentCar
+        {
+            get { return currentCarId.HasValue; }
+        }
+
+        public PlayerCar visibleCar
+        {
+            get { return hasCurrentCar ? new PlayerCar(currentCarId.Value) : null; }
+        }
+
+        public static void PreferStartWithCar(int carId)
+        {
+            DynamicModelManager.Get<CarSelection>().currentCarId = carId;
+        }
+    }
+}

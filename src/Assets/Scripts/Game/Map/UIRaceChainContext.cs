@@ -1,0 +1,6 @@
+using UI.Context;
+
+// The window of a campaign's race chain.
+public class UIRaceChainContext : BaseChainContext
+{
+}

@@ -1,0 +1,5 @@
+public enum MonologuePushMethodType
+{
+	HideAllAndPush,
+	Push
+}

@@ -1,0 +1,10 @@
+public abstract class BaseState
+{
+    public virtual void OnEnter()
+    {
+    }
+
+    public virtual void OnLeave()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class WorldMapState : BaseState
+{
+    public override void OnEnter()
+    {
+        Inventory.instance.ProcessEnterWorldMap();
+    }
+}

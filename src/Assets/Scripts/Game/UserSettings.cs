@@ -1,0 +1,4 @@
+public static class UserSettings
+{
+    public static bool isSpeedMph { get; set; }
+}

@@ -1,0 +1,8 @@
+namespace SaveData
+{
+    public class TimeTrackerInfoNode
+    {
+        public long startTime;
+        public long duration;
+    }
+}

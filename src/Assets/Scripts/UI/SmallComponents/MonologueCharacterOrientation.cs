@@ -1,0 +1,8 @@
+namespace UI.SmallComponents
+{
+	public enum MonologueCharacterOrientation
+	{
+		Left,
+		Right
+	}
+}

@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine (Camera, Canvas, CanvasGroup, Renderer components), written for this project.
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+	}
+
+	public class Canvas : Behaviour
+	{
+		public float scaleFactor { get; set; } = 1f;
+	}
+
+	public class CanvasGroup : Behaviour
+	{
+		public float alpha { get; set; } = 1f;
+	}
+
+	public class Renderer : Component
+	{
+		// stand-in only: settable
+		public Bounds bounds { get; set; }
+	}
+}

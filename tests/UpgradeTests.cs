@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using DB.Meta;
+using DI;
+using DynamicModels;
+using DynamicModels.Details;
+using MivatroDatabase;
+using TMPro;
+using UI.SmallComponents;
+using UnityEngine;
+using UnityEngine.UI;
+using Utils.CustomEvents;
+using Xunit;
+using static DB.Meta.CarUpgradeState;
+using static DB.Meta.UpgradeName;
+
+public class UpgradeTests
+{
+    private static UpgradeService up => UpgradeService.instance;
+    private static ContextOwner owner => DependencyInjector.Resolve<ContextOwner>();
+    private static MoneyManager cash => MoneyManager.instance;
+
+    // the starting container and the auto sale are random: close what shows, set money and parts
+    private static void Boot(int money, int gold, int turboParts)
+    {
+        GameBoot.Start();
+        for (int i = 0; i < 5 && GameNotifyManager.instance.currentEvent != null; i++)
+        {
+            owner.Back();
+            Frames(2);
+        }
+        CarSelection.PreferStartWithCar(1);
+        cash.AddMoney(money - cash.totalMoney);
+        cash.AddGold(gold - cash.totalGold);
+        Inventory.instance.Spend("car_part_turbo_1", Parts());
+        Inventory.instance.Add(InventoryUtils.Create("car_part_turbo_1", turboParts));
+    }
+
+    private static void Frames(int count) => PlayerLoop.RunFrames(count, 0.02f);
+
+    private static int Parts() => Inventory.instance.GetCount("car_part_turbo_1");
+
+    private static T Create<T>() where T : Component => UnityEngine.Object.Instantiate(Resources.Load<T>("UI/" + typeof(T).Name));
+
+    private static UpgradeStatePanel Panel(UpgradeName type = Turbo)
+    {
+        var panel = Create<UpgradeStatePanel>();
+        panel.partsTexts.Add(new GameObject("t").AddComponent<TextMeshProUGUI>());
+        panel.costTexts.Add(new GameObject("t").AddComponent<TextMeshProUGUI>());
+        panel.Link(owner, 1, type, 1);
+        return panel;
+    }
+
+    // timers run on the wall clock: move a started one back
+    private static void Pass(int seconds) => TimeTracker.instance.ShiftTimerStart("upgrade_1_Turbo_1", -seconds);
+
+    [Fact]
+    public void StatesFollowTheTimerAndSurviveRestart()
+    {
+        Boot(0, 0, 0);
+        Assert.Same(up, DependencyInjector.Resolve<UpgradeService>());
+        Assert.Equal(Unlocked, up.GetUpgradeState(1, Turbo, 1));
+        Assert.Equal(Locked, up.GetUpgradeState(1, Turbo, 2));
+        Assert.True(up.SetUpgradeInProcess(1, Turbo, 1, 600));
+        GameBoot.Restart();
+        Assert.True(up.HasUpgradeInProcess(1, Turbo, 1));
+        Assert.InRange(up.GetSetupTimer(1, Turbo, 1), 598, 600);
+
+        Pass(600);
+        Frames(1);
+        Assert.True(up.IsUpgradeState(1, Turbo, 1, Processed));
+        up.SetUpgradeInstalled(1, Turbo, 1);
+        GameBoot.Restart();
+        Assert.Equal(Installed, up.GetUpgradeState(1, Turbo, 1));
+        Assert.Equal(Unlocked, up.GetUpgradeState(1, Turbo, 2));
+        Assert.Equal(330, up.GetCarSpecs(new PlayerCar(1)).horsePower);
+        Assert.Equal(320, up.GetOveralCarRating(1));
+    }
+
+    [Fact]
+    public void PanelBuysWithPartsAndMoneyThenInstalls()
+    {
+        Boot(600, 0, 4);
+        var panel = Panel();
+        Assert.True(panel.stateBuy.activeSelf);
+        Assert.Equal("4/4", panel.partsTexts[0].text);
+        Assert.Equal("500", panel.costTexts[0].text);
+        panel.OnBuyClick();
+        Assert.True(panel.stateInProcess.gameObject.activeSelf);
+        Assert.Equal("10:00", panel.stateInProcess.timerText.text);
+        Assert.Equal(100, cash.totalMoney);
+        Assert.Equal(0, Parts());
+
+        up.ForceDeliveryUpgrade(1, Turbo, 1);
+        Assert.True(panel.stateProcessed.activeSelf);
+        panel.OnInstallClick();
+        Assert.True(panel.stateInstalled.activeSelf);
+        Assert.True(up.IsUpgradeState(1, Turbo, 1, Installed));
+    }
+
+    [Fact]
+    public void NoFreeMechanicUntilOneIsBought()
+    {
+        Boot(1000, 0, 4);
+        up.SetUpgradeInProcess(1, Ecu, 1, 300);
+        Panel().OnBuyClick();
+        Assert.NotNull(owner.Get<UINoFreeMechanicsPanelContext>());
+        Assert.Equal(4, Parts());
+        Assert.Equal(Unlocked, up.GetUpgradeState(1, Turbo, 1));
+
+        var mechanic = new PurchaseSuccessfulEvent.PurchaseInfo(new StoreItemMetaMivatro { id = 3 });
+        GlobalEventSystem.GlobalEventSystem<PurchaseSuccessfulEvent>.Raise(new PurchaseSuccessfulEvent(mechanic));
+        GameBoot.Restart();
+        Assert.True(up.IsMechanicOwned(2));
+        Assert.True(up.HasFreeMechanics());
+    }
+
+    [Fact]
+    public void NotEnoughMoneyOpensTheShop()
+    {
+        Boot(100, 0, 4);
+        var panel = Panel();
+        Assert.True(panel.stateNoMoney.activeSelf);
+        panel.OnBuyClick();
+        Assert.Equal("You need 400 more coins to start this upgrade.", owner.Get<UIModalWindowContext>().message.text);
+        panel.OnBuyNoMoneyClick();
+        Assert.Equal(StoreItemType.Soft, owner.Get<UIShopContext>().tab);
+        Assert.Equal(UIShopContext.ShopEnteredReasonType.UpgradeBuying, owner.Get<UIShopContext>().reason);
+        cash.AddMoney(400);
+        Assert.True(panel.stateBuy.activeSelf);
+    }
+
+    [Fact]
+    public void MissingPartsFromHalfAreBoughtForGold()
+    {
+        Boot(1000, 10, 1);
+        var panel = Panel();
+        Assert.True(panel.stateNoParts.activeSelf);
+        panel.OnBuyPartsClick();
+        Assert.Equal("Car parts", owner.Get<UIModalWindowContext>().title.text);
+
+        Inventory.instance.AddItems(new List<InventoryItem> { InventoryUtils.Create("car_part_turbo_1", 1) });
+        Assert.True(panel.stateBuyParts.activeSelf);
+        panel.OnBuyPartsClick();
+        var modal = owner.Get<UIModalBuyForCashContext>();
+        Assert.Equal("4", modal.cost.text);
+        Assert.Equal("Buy the 2 missing parts for gold?", modal.message.text);
+        modal.OnOkClick();
+        Assert.Equal(6, cash.totalGold);
+        Assert.Equal(4, Parts());
+        Assert.True(panel.stateBuy.activeSelf);
+    }
+
+    [Fact]
+    public void SkipCostFollowsTimeGoldDeliversAdCuts()
+    {
+        Boot(1000, 30, 4);
+        var panel = Panel();
+        panel.OnBuyClick();
+        panel.OnSkipProcessClick();
+        var modal = owner.Get<UIUpgradeSkipModal>();
+        Assert.Equal("20", modal.skipGoldCost.text);
+        Assert.Equal("Skip 30 min", modal.skipWithAdCaption.text);
+        Pass(61);
+        Frames(60);
+        Assert.Equal("18", modal.skipGoldCost.text);
+        Assert.StartsWith("8:5", modal.timer.text);
+
+        cash.SubGold(20);
+        modal.OnSkipWithGoldButton();
+        Assert.Equal(UIShopContext.ShopEnteredReasonType.UpgradeSkipDelivery, owner.Get<UIShopContext>().reason);
+        cash.AddGold(20);
+        modal.OnSkipWithGoldButton();
+        Assert.Equal(12, cash.totalGold);
+        Assert.True(up.IsUpgradeState(1, Turbo, 1, Processed));
+        Frames(1);
+        Assert.True(modal == null);
+
+        up.SetUpgradeInstalled(1, Turbo, 1);
+        up.SetUpgradeInProcess(1, Ecu, 1, 300);
+        Panel(Ecu).OnSkipProcessClick();
+        owner.Get<UIUpgradeSkipModal>().OnSkipWithADButton();
+        Frames(1);
+        Assert.True(up.IsUpgradeState(1, Ecu, 1, Processed));
+        Assert.Null(owner.Get<UIUpgradeSkipModal>());
+    }
+
+    [Fact]
+    public void InfoBarsShowSpecsAndAddition()
+    {
+        Boot(0, 0, 0);
+        var info = Create<UpgradeInfoPanel>();
+        var specs = up.GetCarSpecs(new PlayerCar(1));
+        specs.horsePower += 30;
+        specs.accel100 -= 0.2f;
+        UserSettings.isSpeedMph = true;
+        info.Set(up.GetUpgradeByLevel<IUpgrade>(Turbo, 1, 1).baseUpgradeData, specs, false);
+        UserSettings.isSpeedMph = false;
+        Frames(25);
+        Assert.Equal("300 ", info.ratingBar.valueText.text);
+        Assert.Equal("20", info.ratingBar.addText.text);
+        Assert.Equal("137 mph", info.speedBar.valueText.text);
+        Assert.Equal("30", info.powerBar.addText.text);
+        Assert.Equal(-1, info.accelerationBar.addSign.transform.localScale.y);
+    }
+
+    [Fact]
+    public void WorkshopShowsOnce()
+    {
+        Boot(0, 0, 0);
+        foreach (var type in new[] { Turbo, Ecu })
+        {
+            up.SetUpgradeInProcess(1, type, 1, 600);
+            up.ForceDeliveryUpgrade(1, type, 1);
+        }
+        Frames(2);
+        var workshop = owner.Get<UIMechanicsWorkshopContext>();
+        Assert.Equal("Your upgrades are ready to install!", workshop.status.text);
+        Assert.IsType<GameEvent_UpgradeComplete>(GameNotifyManager.instance.currentEvent);
+
+        up.SetUpgradeInProcess(1, Exhaust, 1, 600);
+        up.ForceDeliveryUpgrade(1, Exhaust, 1);
+        workshop.Back();
+        Frames(3);
+        Assert.Null(owner.Get<UIMechanicsWorkshopContext>());
+        Assert.Null(GameNotifyManager.instance.currentEvent);
+    }
+
+    [Fact]
+    public void IconsAndSoundFollowTheType()
+    {
+        Boot(0, 0, 0);
+        var image = Create<UpgradeImage>();
+        image.sprites = new[] { Resources.Load<Sprite>("Icons/turbo"), Resources.Load<Sprite>("Icons/ecu") };
+        image.backgroundSprites = new[] { Resources.Load<Sprite>("Icons/level1") };
+        image.Set(Ecu, 1);
+        Assert.Equal("Icons/level1", image.backgroundImage.sprite.name);
+        Assert.Contains(image.GetComponentsInChildren<Image>(), item => item.sprite != null && item.sprite.name == "Icons/ecu");
+        var typeArray = Create<InactiveUpgradeTypeSpriteArray>();
+        typeArray.sprites = image.sprites;
+        typeArray.SetUpgradeTypeImage(Turbo, true);
+        Assert.Equal(typeArray.activeColor, typeArray.GetComponentInChildren<Image>().color);
+
+        Create<UpgradeInstalledSoundPlayer>().ecuClip = Resources.Load<AudioClip>("Sounds/ecu_installed");
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        up.SetUpgradeInProcess(1, Ecu, 1, 300);
+        up.ForceDeliveryUpgrade(1, Ecu, 1);
+        up.SetUpgradeInstalled(1, Ecu, 1);
+        Console.SetOut(console);
+        Assert.Contains("[Sound] PlayUI Sounds/ecu_installed", log.ToString());
+    }
+}
