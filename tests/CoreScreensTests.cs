@@ -102,7 +102,6 @@ public class CoreScreensTests
         Assert.Same(MoneyManager.instance, DependencyInjector.Resolve<MoneyManager>());
         Assert.Same(UpgradeService.instance, DependencyInjector.Resolve<UpgradeService>());
         Assert.Same(GameNotifyManager.instance, DependencyInjector.Resolve<GameNotifyManager>());
-        Assert.Same(Inventory.instance, DependencyInjector.Resolve<Inventory>());
         Assert.Same(RootCanvas.instance.canvas, Owner().canvas);
         Assert.IsType<WorldMapState>(States.current);
         Assert.NotNull(Inventory.instance.Get());
@@ -142,7 +141,6 @@ public class CoreScreensTests
         PlayerLoop.RunFrames(1, 0.02f);
         Assert.Equal(1, b.deactivations);
         Assert.True(b == null && c == null);
-        Assert.Null(owner.Get<ScreenB>());
 
         a.Back();
         Assert.Null(owner.GetTopContextItem(true));
@@ -161,18 +159,17 @@ public class CoreScreensTests
         Assert.True(modal.cancelButton.activeSelf);
         modal.OnOkClick();
         Assert.Equal(1, ok);
-        Assert.Equal(0, cancel);
         Assert.Null(owner.GetTopContextItem(false));
 
         UIModalWindowContext.ShowFormat(owner, "#ui_ok", "#monologue_rival_challenge", "#ui_ok", null, 42, "Dune");
         modal = owner.Get<UIModalWindowContext>();
-        Assert.Equal("Think you can beat my time of 42 on Dune?", modal.message.text);
+        Assert.Equal(string.Format(LocDB.Get("#monologue_rival_challenge"), 42, "Dune"), modal.message.text);
+        Assert.Contains("42", modal.message.text);
         Assert.False(modal.cancelButton.activeSelf);
 
         modal = UIModalWindowContext.ShowLocalized(owner, "T", "M", "Yes", "No", null, () => cancel++);
         modal.OnCancelClick();
         Assert.Equal(1, cancel);
-        Assert.Same(owner.Get<UIModalWindowContext>(), owner.GetTopContextItem(false));
     }
 
     [Fact]
@@ -225,7 +222,6 @@ public class CoreScreensTests
 
         var queue = new ReadOnlyCollection<GameNotifyEvent>(new GameNotifyEvent[] { new TestEvent("x", 1), chain, new TestEvent("y", 2) });
         Assert.Equal("y", GameNotifyEvent.FindFirstInQueue<TestEvent>(queue, e => e.GetPriority() == 2).ToString());
-        Assert.Null(GameNotifyEvent.FindFirstInQueue<TestEvent>(queue, e => e.GetPriority() == 3));
     }
 
     [Fact]

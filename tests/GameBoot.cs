@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -30,11 +31,13 @@ public static class GameBoot
         PlayerLoop.RunFrames(1, 0.02f);
     }
 
-    // Handlers and pools that the game's objects keep in statics and never drop on destroy.
+    // Statics that outlive the destroyed objects: handlers never unsubscribed (or only in a context's
+    // OnDeactivate, which a reset skips), the pool of preview cards and the models a new run creates anew.
     private static void ClearLeakedStatics()
     {
         ClearStatic(typeof(States), "onEnterToNewState");
         ClearStatic(typeof(InventoryPools), "m_previewPool");
+        ((IDictionary)Field(typeof(DynamicModels.DynamicModelManager), "s_models").GetValue(null)).Clear();
         foreach (var type in typeof(Main).Assembly.GetTypes())
         {
             if (type.Namespace == "Utils.CustomEvents" && !type.IsNested)
@@ -46,6 +49,11 @@ public static class GameBoot
 
     private static void ClearStatic(Type type, string name)
     {
-        type.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, null);
+        Field(type, name).SetValue(null, null);
+    }
+
+    private static FieldInfo Field(Type type, string name)
+    {
+        return type.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
     }
 }

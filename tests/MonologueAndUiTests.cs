@@ -41,7 +41,7 @@ public class MonologueAndUiTests
 		int closed = 0;
 		var ui = Show(2, () => closed++);
 		var panel = ui.monologuePanel;
-		Assert.Equal("Rival Racer|Think you can beat 1:05 on Dock?|Tap to continue|Characters/rival", Texts(panel.titleText, panel.messageText, ui.tapHintCaption) + "|" + panel.characterAvatar.sprite.name);
+		Assert.Equal("Rival Racer|Think you can beat my time of 1:05 on Dock?|Tap to continue|Characters/rival", Texts(panel.titleText, panel.messageText, ui.tapHintCaption) + "|" + panel.characterAvatar.sprite.name);
 		Assert.Equal(0f, Alpha(ui));
 		ui.OnTap();
 		Frames(8);
@@ -52,7 +52,6 @@ public class MonologueAndUiTests
 		ui.OnTap();
 		Frames(2);
 		Assert.True(Top() == null && closed == 1);
-		// viewed: calls back at once unless forced
 		Assert.True(Show(2, () => closed++) == null && closed == 2);
 		Assert.True(Show(2, () => closed++, true) != null && closed == 2);
 	}
@@ -68,7 +67,7 @@ public class MonologueAndUiTests
 		var ui = Top();
 		var panel = ui.monologuePanel;
 		Assert.True(!first.gameObject.activeSelf && panel.characterAvatar.transform.localScale.x == 1f);
-		Assert.Equal("Chief Mechanic|Think you can beat 0:59 on Pier?|Bring it on!", Texts(panel.titleText, panel.messageText, ui.tapHintCaption));
+		Assert.Equal("Chief Mechanic|Think you can beat my time of 0:59 on Pier?|Bring it on!", Texts(panel.titleText, panel.messageText, ui.tapHintCaption));
 		Get<GameManager>().SetGamePause(true);
 		Assert.Equal(1f, Alpha(ui));
 		ui.OnTap();
@@ -108,6 +107,7 @@ public class MonologueAndUiTests
 		Assert.Equal(new[] { 36, 404 }, GL.recorded.Where(p => p.mode == GL.QUADS).Select(q => q.vertices.Count));
 		Owner().UnsafeRemove<UIStageMapPreviewContext>();
 		Assert.False(Get<GameManager>().isPaused);
+		Frames(1);
 		RaceContextData.lastStage = new StageMetaGrom { levelResourcePath = "Tracks/none" };
 		ui = Owner().Push<UIStageMapPreviewContext>();
 		GL.recorded.Clear();

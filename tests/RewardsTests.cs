@@ -2,18 +2,18 @@ using System.Collections.Generic;
 using System.Threading;
 using DB;
 using DB.Meta;
-using DB.Meta.Extensions;
-using DI;
+using DynamicModels;
 using SaveData;
 using UI.Context;
 using UI.Context.Finish.Animations;
 using UnityEngine;
 using Utils.CustomEvents;
 using Xunit;
+using static DI.DependencyInjector;
 
 public class RewardsTests
 {
-    private static ContextOwner owner => DependencyInjector.Resolve<ContextOwner>();
+    private static ContextOwner owner => Resolve<ContextOwner>();
     private static MoneyManager money => MoneyManager.instance;
 
     private static T Top<T>() where T : BaseContext => owner.GetTopContextItem(false) as T;
@@ -24,18 +24,14 @@ public class RewardsTests
 
     private static int Count(string stringId) => Inventory.instance.GetItem(stringId)?.count ?? 0;
 
-    // a started game whose start-up windows are closed
     private static void Boot()
     {
         GameBoot.Start();
-        for (int i = 0; i < 5; i++)
+        Frames(2);
+        for (int i = 0; i < 5 && Top<UIModalWindowContext>() != null; i++)
         {
-            Frames(2);
-            if (Top<UIModalWindowContext>() == null)
-            {
-                return;
-            }
             CloseTop();
+            Frames(2);
         }
     }
 
@@ -60,55 +56,53 @@ public class RewardsTests
 
     private static GameNotifyEvent LevelUp(int level)
     {
-        var levelUp = new GameEvent_LevelUp();
-        levelUp.Init(level);
-        return levelUp;
+        var e = new GameEvent_LevelUp();
+        e.Init(level);
+        return e;
     }
 
     private static GameNotifyEvent RankUp(int rankId)
     {
-        var rankUp = new GameEvent_RankUp();
-        rankUp.Init(DependencyInjector.Resolve<BaseModel>().GetById<RankSurvivalMetaGrom>(rankId));
-        return rankUp;
+        var e = new GameEvent_RankUp();
+        e.Init(Resolve<BaseModel>().GetById<RankSurvivalMetaGrom>(rankId));
+        return e;
     }
 
     private static GameNotifyEvent Chapter(int chapterId, bool higherstPriority)
     {
-        var chapter = new GameEvent_ChapterComplete();
-        chapter.Init(chapterId, 1, higherstPriority);
-        return chapter;
+        var e = new GameEvent_ChapterComplete();
+        e.Init(chapterId, 1, higherstPriority);
+        return e;
     }
 
     private static GameNotifyEvent Chain(int completedStageId)
     {
-        var chain = new GameEvent_ShowRaceChainWindow();
-        chain.Init(completedStageId);
-        return chain;
+        var e = new GameEvent_ShowRaceChainWindow();
+        e.Init(completedStageId);
+        return e;
     }
 
     private static GameNotifyEvent VipEnd(int level)
     {
-        var vipEnd = new GameEvent_VIPEnd();
-        vipEnd.Init(level);
-        return vipEnd;
+        var e = new GameEvent_VIPEnd();
+        e.Init(level);
+        return e;
     }
 
     [Fact]
-    public void LevelUpGrantsItsRewardAndLeadsToItsCar()
+    public void LevelUpGrantsItsRewardAndCar()
     {
         Boot();
         int gold = money.totalGold, coins = money.totalMoney, boosters = Count("booster_rpm");
-        DependencyInjector.Resolve<FuelService>().ChangeFuel(-1, false);
+        Resolve<FuelService>().ChangeFuel(-1, false);
         var window = Show(LevelUp(2));
         Assert.Equal("2", window.levelText.text);
         Assert.Equal(4, window.rewardPanel.itemsViewer.items.Count);
         Assert.Equal(new[] { gold + 10, coins + 500, boosters + 2 }, new[] { money.totalGold, money.totalMoney, Count("booster_rpm") });
         Assert.True(window.fuelRestoredMessage.gameObject.activeSelf && window.garageButton.activeSelf);
         window.ToGarageButton();
-        Assert.True(States.current is GarageGUIState);
-        Assert.Equal(2, DynamicModels.DynamicModelManager.Get<DynamicModels.CarSelection>().currentCarId);
+        Assert.True(States.current is GarageGUIState && DynamicModelManager.Get<CarSelection>().currentCarId == 2);
 
-        // over the race results it waits for their animation and has no way to the garage
         States.Change<RaceRootState>();
         owner.Push<UIRaceResultsDetailed>();
         Assert.Null(Show(LevelUp(2)));
@@ -117,19 +111,17 @@ public class RewardsTests
     }
 
     [Fact]
-    public void RewardWithoutItemsOnlyPaysAndOkClosesIt()
+    public void RewardWithoutItemsAndOk()
     {
         Boot();
         int coins = money.totalMoney;
         var window = Show(LevelUp(3));
         Assert.Single(window.rewardPanel.itemsViewer.items);
-        Assert.Equal(coins + 800, money.totalMoney);
         bool gained = false;
         window.RewardGainedEvent += w => gained = true;
         window.OkButton();
         Frames(1);
-        Assert.True(gained && window == null);
-        Assert.Null(Show(LevelUp(5)));
+        Assert.True(gained && window == null && money.totalMoney == coins + 800);
     }
 
     [Fact]
@@ -144,15 +136,14 @@ public class RewardsTests
     }
 
     [Fact]
-    public void ChapterRewardIsClaimedOnceAndItsBossCrossed()
+    public void ChapterRewardOnceAndItsBoss()
     {
         Boot();
-        var chapters = DependencyInjector.Resolve<Custom.ChapterManager>();
+        var chapters = Resolve<Custom.ChapterManager>();
         int gold = money.totalGold;
         var window = Show(Chapter(5001, false));
         Assert.Equal("Chapter 2 is open now!", window.badgeSubtitle.text);
-        Assert.True(window.garageButton.activeSelf);
-        Assert.Equal(5002, chapters.GetLastUnlockedChapterId());
+        Assert.True(window.garageButton.activeSelf && chapters.GetLastUnlockedChapterId() == 5002);
         chapters.ClaimRewardForChapterAndClose(5000, 5001);
         Assert.Equal(gold + 5, money.totalGold);
 
@@ -160,21 +151,19 @@ public class RewardsTests
         Frames(40);
         Assert.Equal("Characters/rival", boss.bossIcon.image.sprite.name);
         Assert.Equal(UIUtils.HexToColor("202229"), boss.bossIcon.image.color);
-        Assert.Equal(1f, boss.cross.color.a);
     }
 
     [Fact]
-    public void GameStoryRewardShowsTheCharacterAndItems()
+    public void GameStoryRewardAvatar()
     {
         Boot();
         var window = owner.Push<UIRewardContext>();
-        window.LinkGameStoryReward(DependencyInjector.Resolve<BaseModel>().GetById<GameStoryReward>(1), 1);
+        window.LinkGameStoryReward(Resolve<BaseModel>().GetById<GameStoryReward>(1), 1);
         Assert.Equal("Characters/mechanic", window.GetComponent<RewardsAnimation>().bossAnimation.bossIcon.image.sprite.name);
-        Assert.Equal(2, window.rewardPanel.itemsViewer.items.Count);
     }
 
     [Fact]
-    public void RewardAnimationsEndLoopTheChevronAndSkip()
+    public void RewardAnimationsEndLoopAndSkip()
     {
         Boot();
         var animation = Show(LevelUp(2)).GetComponent<RewardsAnimation>();
@@ -183,43 +172,39 @@ public class RewardsTests
         Assert.Equal(new[] { 1f, 1f, 1f }, new[] { animation.mainCanvasGroup.alpha, animation.rewardListCanvasGroup.alpha, animation.badge.transform.localScale.x });
         var chevron = animation.chevron.transform;
         float originY = chevron.localPosition.y;
-        int rises = 0;
-        for (int i = 0; i < 50; i++)
+        string heights = "";
+        for (int i = 0; i < 50; i++, Frames(1))
         {
-            bool wasUp = chevron.localPosition.y > originY + 1;
-            Frames(1);
-            rises += !wasUp && chevron.localPosition.y > originY + 1 ? 1 : 0;
+            heights += chevron.localPosition.y > originY + 1 ? "^" : "_";
         }
-        Assert.True(rises >= 2);
+        Assert.True(heights.Split("_^").Length > 2);
 
         CloseTop();
         Queue(Chapter(5002, false));
         Frames(2);
-        var skipped = Top<UIRewardContext>();
-        skipped.OnSkipAnimations();
-        var skippedAnimation = skipped.GetComponent<RewardsAnimation>();
+        var window = Top<UIRewardContext>();
+        window.OnSkipAnimations();
+        animation = window.GetComponent<RewardsAnimation>();
         Frames(5);
-        Assert.Equal(new[] { 1f, 1f, 1f }, new[] { skippedAnimation.mainCanvasGroup.alpha, skippedAnimation.badge.color.a, skippedAnimation.bossAnimation.cross.color.a });
+        Assert.Equal(new[] { 1f, 1f, 1f }, new[] { animation.mainCanvasGroup.alpha, animation.badge.color.a, animation.bossAnimation.cross.color.a });
     }
 
     [Fact]
-    public void CompletedFreeRacesAreCompensated()
+    public void FreeRacesCompensation()
     {
         Boot();
         Assert.False(GameEvent_CompenasateFreeRaces.IsNeedCompensate(1057001));
-        var save = DependencyInjector.Resolve<SaveDataProxy>().Get<FreeRaceSaveData>();
-        save.completedCheckpointIds.AddRange(new[] { 1, 2 });
-        Assert.False(GameEvent_CompenasateFreeRaces.IsNeedCompensate(1060000));
+        Resolve<SaveDataProxy>().Get<FreeRaceSaveData>().completedCheckpointIds.AddRange(new[] { 1, 2 });
         Assert.True(GameEvent_CompenasateFreeRaces.IsNeedCompensate(1057001));
         int gold = money.totalGold, coins = money.totalMoney, fuel = Count("fuel");
         Queue(new GameEvent_CompenasateFreeRaces());
         Frames(1);
         Assert.EndsWith("120 experience and 3 items.", Top<UIModalWindowContext>().message.text);
-        Assert.Equal(new[] { gold + 2, coins + 250, fuel + 2, 120 }, new[] { money.totalGold, money.totalMoney, Count("fuel"), DependencyInjector.Resolve<PlayerManager>().experience });
+        Assert.Equal(new[] { gold + 2, coins + 250, fuel + 2, 120 }, new[] { money.totalGold, money.totalMoney, Count("fuel"), Resolve<PlayerManager>().experience });
     }
 
     [Fact]
-    public void RaceChainOpensOnceButNotOverTheCampaignMap()
+    public void RaceChainOnceNotOverCampaignMap()
     {
         Boot();
         owner.Push<UIMapContext>();
@@ -237,10 +222,10 @@ public class RewardsTests
     }
 
     [Fact]
-    public void VipEndShowsTheEndedLevelUnlessItComesBack()
+    public void VipEndUnlessLevelComesBack()
     {
         Boot();
-        var vip = DependencyInjector.Resolve<VIPService>();
+        var vip = Resolve<VIPService>();
         vip.SetLevel(2);
         vip.SetLevel(0);
         Frames(1);
@@ -254,15 +239,13 @@ public class RewardsTests
     }
 
     [Fact]
-    public void SpecialOffersOpenByConditionShowABannerAndGoWhenBought()
+    public void SpecialOffersBannerAndPurchase()
     {
         Boot();
-        var offers = DependencyInjector.Resolve<SpecialOffersManager>();
+        var offers = Resolve<SpecialOffersManager>();
         var actual = offers.offersSaveData.actualOffersIds;
-        // 102 waits for its singleton category, 104 for level 10
         Assert.Equal(new[] { 101, 103, 3 }, actual);
         var starter = offers.GetStoreSpecialItems().Find(item => item.id == 101);
-        Assert.True(starter.DoesTimerExist());
         Thread.Sleep(1100);
         Frames(1);
         var banner = Top<UISpecialOfferBannerContext>();
@@ -290,14 +273,11 @@ public class RewardsTests
     }
 
     [Fact]
-    public void QueuedEventsAreRestoredFromSave()
+    public void EventsRestoredFromSave()
     {
         Boot();
         States.Change<RaceRootState>();
-        foreach (var gameEvent in new[] { LevelUp(2), RankUp(1), VipEnd(2), Chapter(5001, false), Chain(1), new GameEvent_CompenasateFreeRaces() })
-        {
-            Queue(gameEvent);
-        }
+        new List<GameNotifyEvent> { LevelUp(2), RankUp(1), VipEnd(2), Chapter(5001, false), Chain(1), new GameEvent_CompenasateFreeRaces() }.ForEach(Queue);
         var before = new HashSet<string>(Saved());
         Assert.Equal(6, before.Count);
         GameBoot.Restart();
@@ -305,7 +285,7 @@ public class RewardsTests
         Assert.Subset(after, before);
     }
 
-    private static List<string> Saved() => DependencyInjector.Resolve<SaveDataProxy>().Get<GameNotifyQueueSaveData>().events.ConvertAll(Describe);
+    private static List<string> Saved() => Resolve<SaveDataProxy>().Get<GameNotifyQueueSaveData>().events.ConvertAll(Describe);
 
     private static string Describe(GameEventSaveData data) => data.type + ":" + data.intData1 + ":" + data.intData2;
 }

@@ -11,7 +11,7 @@ namespace Minimap
 		private TrackBuilder m_trackBuilder;
 		private float m_heightRange;
 
-		public Vector3[] trackPoints { get; private set; } = new Vector3[0];
+		public Vector3[] trackPoints { get; private set; }
 		public int startPointIndex { get; private set; }
 		public int finishPointIndex { get; private set; }
 		public float trackLength { get; private set; }
@@ -21,7 +21,7 @@ namespace Minimap
 		public float finishHeight { get; private set; }
 		public float avgHeight { get; private set; }
 		public float heightVariance { get; private set; }
-		public Color zeroHeightColor { get; private set; } = Color.white;
+		public Color zeroHeightColor { get; } = Color.white;
 
 		public TrackMinimapBuilder(TrackBuilder trackBuilder)
 		{

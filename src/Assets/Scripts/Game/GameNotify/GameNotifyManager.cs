@@ -13,6 +13,7 @@ public class GameNotifyManager : MonoBehaviour
     private readonly List<GameNotifyEvent> m_queue = new List<GameNotifyEvent>();
     private GameNotifyQueueSaveData m_saveData;
 
+    // restores the saved queue before the start can add anything to it
     private void Awake()
     {
         m_saveData = DependencyInjector.Resolve<SaveDataProxy>().Get<GameNotifyQueueSaveData>();

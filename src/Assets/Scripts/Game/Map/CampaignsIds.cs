@@ -2,9 +2,9 @@
 public static class CampaignsIds
 {
     public const int MAIN_CAMPAIGN_ID = 5000;
-    public const int X_CAMPAIGN_ID = 6000;
-    public const int MONO_CAMPAIGN_ID = 7000;
-    public const int RANDOM_RACE_CHAINS_ID = 9000;
+    private const int X_CAMPAIGN_ID = 6000;
+    private const int MONO_CAMPAIGN_ID = 7000;
+    private const int RANDOM_RACE_CHAINS_ID = 9000;
     private const int CAMPAIGN_STEP = 1000;
 
     public static int ChapterIdToCampaignId(int chapterId)

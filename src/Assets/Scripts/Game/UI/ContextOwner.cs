@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DI;
 using UnityEngine;
 
 [RequireComponent(typeof(Canvas))]
@@ -20,6 +21,7 @@ public class ContextOwner : MonoBehaviour
         T context = Instantiate(Resources.Load<T>("UI/" + typeof(T).Name));
         context.transform.SetParent(canvas.transform, false);
         context.owner = this;
+        DependencyInjector.MakeDependenciesInjected(context);
         MoveToTop(context);
         context.OnActivate();
         return context;
