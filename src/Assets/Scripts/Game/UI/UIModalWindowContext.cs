@@ -12,7 +12,6 @@ public class UIModalWindowContext : BaseContext
     public TextMeshProUGUI cancelCaption;
 
     [Header("Buttons")]
-    public GameObject okButton;
     public GameObject cancelButton;
 
     private Action m_onOk;
