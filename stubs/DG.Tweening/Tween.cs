@@ -7,14 +7,14 @@ namespace DG.Tweening
 
 	public abstract class Tween
 	{
-		public object target;
-		public float duration;
-		public Ease ease;
-		public int loops = 1;
-		public bool isIndependentUpdate;
-		public TweenCallback onComplete;
-		public bool active = true;
-		public bool isComplete;
+		internal object target;
+		internal float duration;
+		internal Ease ease;
+		internal int loops = 1;
+		internal bool isIndependentUpdate;
+		internal TweenCallback onComplete;
+		internal bool active = true;
+		internal bool isComplete;
 
 		private float m_elapsed;
 		private int m_completedLoops;

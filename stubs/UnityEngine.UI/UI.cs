@@ -42,6 +42,7 @@ namespace UnityEngine.UI
 	{
 		bool m_isOn;
 
+		// stand-in only: the toggle's group, which a scene sets up in the inspector
 		public ToggleGroup group { get; set; }
 
 		public bool isOn

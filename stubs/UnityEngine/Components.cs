@@ -7,6 +7,7 @@ namespace UnityEngine
 
 	public class Canvas : Behaviour
 	{
+		// stand-in only: the setter (the engine computes it from the screen)
 		public float scaleFactor { get; set; } = 1f;
 	}
 

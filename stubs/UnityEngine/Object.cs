@@ -15,7 +15,7 @@ namespace UnityEngine
 		public string name
 		{
 			get { Component c = this as Component; return (object)c != null ? c.gameObject.m_name : m_name; }
-			set { Component c = this as Component; if ((object)c != null) c.gameObject.m_name = value; else m_name = value; }
+			internal set { Component c = this as Component; if ((object)c != null) c.gameObject.m_name = value; else m_name = value; }
 		}
 
 		public static bool operator ==(Object x, Object y)

@@ -25,16 +25,14 @@ namespace UnityEngine
 		static readonly List<Routine> s_routines = new List<Routine>();
 		static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
 
-		public static event Action<float, float> tweenStep;
-		public static event Action resetting;
+		internal static event Action<float, float> tweenStep;
+		internal static event Action resetting;
 
 		public static void RunFrames(int count, float deltaTime)
 		{
 			for (int i = 0; i < count; i++)
 			{
 				Time.deltaTime = Time.unscaledDeltaTime = deltaTime;
-				Time.time += deltaTime;
-				Time.unscaledTime += deltaTime;
 				Time.frameCount++;
 				foreach (Component c in LiveComponents())
 				{
@@ -90,7 +88,7 @@ namespace UnityEngine
 			if (resetting != null)
 				resetting();
 			GL.recorded.Clear();
-			Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.unscaledTime = 0f;
+			Time.deltaTime = Time.unscaledDeltaTime = 0f;
 			Time.frameCount = 0;
 			Screen.Reset();
 		}

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public Vector2 size { get { return new Vector2(width, height); } }
 		public Vector2 min { get { return new Vector2(x, y); } }
 		public Vector2 max { get { return new Vector2(x + width, y + height); } }
-		public Vector2 center { get { return new Vector2(x + width * 0.5f, y + height * 0.5f); } }
 
 		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
