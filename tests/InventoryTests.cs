@@ -57,6 +57,7 @@ public class InventoryTests
         Assert.Equal(0, inventory.GetNotSeensCount());
 
         GameBoot.Restart();
+        Assert.Equal(0, inventory.GetNotSeensCount());
         var part = inventory.GetCarPart(UpgradeName.Turbo, 3);
         Assert.NotNull(part);
         Assert.Equal(5, part.count);
@@ -92,6 +93,7 @@ public class InventoryTests
         Assert.True(saves.startingContainerReceived);
         Assert.Equal(0, inventory.GetCount(InventoryItemType.Container));
         Assert.True(inventory.HasItems() || money.totalMoney > 0 || money.totalGold > 0);
+        Assert.NotNull(ContainerUtils.FindContainerMetaGrom(ContainerUtils.MakePrePackContainerNameForChapter(DependencyInjector.Resolve<Custom.ChapterManager>().GetLastUnlockedChapterId(), 5)));
 
         int count = inventory.GetCount(InventoryItemType.CarPart) + inventory.GetCount(InventoryItemType.Booster) + inventory.GetCount(InventoryItemType.Fuel);
         int cash = money.totalMoney + money.totalGold;
@@ -110,6 +112,7 @@ public class InventoryTests
         Assert.Equal(ContainerType.Rare, container.containerType);
         container.SilentOpenAll();
         Assert.Null(inventory.GetItem("container_2"));
+        Assert.DoesNotContain(inventory.Get(), i => i.stringId.Contains("#") || i.type == InventoryItemType.None);
         Assert.True(inventory.HasItems() || money.totalGold > 0);
 
         inventory.Add(InventoryUtils.CreateContainer("container_1"));
@@ -129,6 +132,9 @@ public class InventoryTests
         Boot();
         var fuel = DependencyInjector.Resolve<FuelService>();
         fuel.ChangeFuel(-1, false);
+        GameBoot.Restart();
+        CloseModals();
+        fuel = DependencyInjector.Resolve<FuelService>();
         Assert.False(fuel.isFuelFull);
         inventory.Add(InventoryUtils.Create("fuel", 2));
         var card = InventoryPools.GetItem();
