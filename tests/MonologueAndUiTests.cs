@@ -42,7 +42,7 @@ public class MonologueAndUiTests
 		var ui = Show(2, () => closed++);
 		var panel = ui.monologuePanel;
 		Assert.Equal("Rival Racer|Think you can beat my time of 1:05 on Dock?|Tap to continue|Characters/rival", Texts(panel.titleText, panel.messageText, ui.tapHintCaption) + "|" + panel.characterAvatar.sprite.name);
-		Assert.Equal(0f, Alpha(ui));
+		Assert.True(Alpha(ui) == 0f && panel.characterAvatar.transform.localScale.x == -1f);
 		ui.OnTap();
 		Frames(8);
 		Assert.True(Alpha(ui) == 1f && ui.tapBox.transform.localScale.x < 1f);
@@ -69,7 +69,8 @@ public class MonologueAndUiTests
 		Assert.True(!first.gameObject.activeSelf && panel.characterAvatar.transform.localScale.x == 1f);
 		Assert.Equal("Chief Mechanic|Think you can beat my time of 0:59 on Pier?|Bring it on!", Texts(panel.titleText, panel.messageText, ui.tapHintCaption));
 		Get<GameManager>().SetGamePause(true);
-		Assert.Equal(1f, Alpha(ui));
+		Frames(8);
+		Assert.True(Alpha(ui) == 1f && ui.tapBox.transform.localScale.x == 1f);
 		ui.OnTap();
 		Frames(2);
 		Assert.Equal(1, closed);
@@ -105,6 +106,8 @@ public class MonologueAndUiTests
 		Frames(1);
 		Assert.Equal(new[] { Color.white, Color.white, Color.green, Color.green }, GL.recorded.Single(p => p.mode == GL.LINES).colors);
 		Assert.Equal(new[] { 36, 404 }, GL.recorded.Where(p => p.mode == GL.QUADS).Select(q => q.vertices.Count));
+		var road = GL.recorded.First(p => p.mode == GL.QUADS);
+		Assert.True(road.colors.Any(c => c.b > c.r + 0.1f) && road.colors.Any(c => c.r > c.b + 0.1f) && road.viewport.width > 0);
 		Owner().UnsafeRemove<UIStageMapPreviewContext>();
 		Assert.False(Get<GameManager>().isPaused);
 		Frames(1);

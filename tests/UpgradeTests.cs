@@ -30,7 +30,6 @@ public class UpgradeTests
             owner.Back();
             Frames(2);
         }
-        CarSelection.PreferStartWithCar(1);
         cash.AddMoney(money - cash.totalMoney);
         cash.AddGold(gold - cash.totalGold);
         Inventory.instance.Spend("car_part_turbo_1", Parts());

@@ -6,6 +6,12 @@ namespace DynamicModels
     {
         public int? currentCarId { get; private set; }
 
+        // the garage starts with the first stage's car until another one is preferred
+        public CarSelection()
+        {
+            currentCarId = CarServiceManager.GetFirstAvailableCar(1).id;
+        }
+
         public bool hasCurrentCar
         {
             get { return currentCarId.HasValue; }
