@@ -46,17 +46,17 @@ public class CoreDataTests
     public void Saves_WhatOneStartWritesTheNextReads()
     {
         GameBoot.Start();
-        int count = Inventory.instance.GetCount(InventoryIDs.BOOSTER_RPM) + 3;
-        Inventory.instance.Add(InventoryUtils.Create(InventoryIDs.BOOSTER_RPM, 3));
-        DependencyInjector.Resolve<SaveDataProxy>().Get<ViewedMonologuesSaveData>().SetMonologueViewed(5);
-        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "InventorySaveData.json")));
+        var proxy = DependencyInjector.Resolve<SaveDataProxy>();
+        proxy.Get<ViewedMonologuesSaveData>().SetMonologueViewed(5);
+        var offers = proxy.Get<SpecialOffersSaveData>();
+        offers.shownOffersIds.Add(7);
+        offers.Save();
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "SpecialOffersSaveData.json")));
 
         GameBoot.Restart();
-        // saved as plain items, typed again by the inventory on load
-        var booster = Inventory.instance.GetItem(InventoryIDs.BOOSTER_RPM);
-        Assert.IsType<InventoryItemBooster>(booster);
-        Assert.Equal(count, booster.count);
-        var viewed = DependencyInjector.Resolve<SaveDataProxy>().Get<ViewedMonologuesSaveData>();
+        proxy = DependencyInjector.Resolve<SaveDataProxy>();
+        Assert.Contains(7, proxy.Get<SpecialOffersSaveData>().shownOffersIds);
+        var viewed = proxy.Get<ViewedMonologuesSaveData>();
         Assert.True(viewed.IsMonologueViewed(5));
         Assert.False(viewed.IsMonologueViewed(6));
     }

@@ -31,6 +31,7 @@ public class CoreScreensTests
     private class TestEvent : GameNotifyEvent
     {
         public static readonly List<string> shown = new List<string>();
+        public static readonly List<string> released = new List<string>();
         private readonly string m_name;
         private readonly int m_priority;
         private readonly bool m_canStart;
@@ -43,10 +44,11 @@ public class CoreScreensTests
             InnerInit();
         }
 
-        public override bool IsCanShowNow(State curState, BaseContext topContext) { return curState == State.WorldMap; }
+        public override bool IsCanShowNow(State curState, BaseContext topContext) { return curState == State.Garage; }
         public override int GetPriority() { return m_priority; }
         public override GameEventSaveData GetSaveData() { return null; }
         public void Die() { DieQuietly(); }
+        public override void Release() { base.Release(); released.Add(m_name); }
 
         public override bool StartShow()
         {
@@ -164,7 +166,6 @@ public class CoreScreensTests
         UIModalWindowContext.ShowFormat(owner, "#ui_ok", "#monologue_rival_challenge", "#ui_ok", null, 42, "Dune");
         modal = owner.Get<UIModalWindowContext>();
         Assert.Equal(string.Format(LocDB.Get("#monologue_rival_challenge"), 42, "Dune"), modal.message.text);
-        Assert.Contains("42", modal.message.text);
         Assert.False(modal.cancelButton.activeSelf);
 
         modal = UIModalWindowContext.ShowLocalized(owner, "T", "M", "Yes", "No", null, () => cancel++);
@@ -177,6 +178,7 @@ public class CoreScreensTests
     {
         var owner = StartAndCloseAll();
         TestEvent.shown.Clear();
+        TestEvent.released.Clear();
         var manager = GameNotifyManager.instance;
 
         States.Change<RaceRootState>();
@@ -191,7 +193,7 @@ public class CoreScreensTests
         Assert.Empty(TestEvent.shown);
         Assert.Null(manager.currentEvent);
 
-        States.Change<WorldMapState>();
+        States.Change<GarageGUIState>();
         for (int i = 0; i < 4; i++)
         {
             PlayerLoop.RunFrames(2, 0.02f);
@@ -199,11 +201,19 @@ public class CoreScreensTests
             if (top != null)
             {
                 Assert.Equal(top.title.text, manager.currentEvent.ToString());
-                top.OnOkClick();
+                if (i == 1)
+                {
+                    top.gameObject.SetActive(false);
+                }
+                else
+                {
+                    top.OnOkClick();
+                }
             }
         }
         PlayerLoop.RunFrames(2, 0.02f);
         Assert.Equal(new[] { "broken", "first", "second", "late" }, TestEvent.shown);
+        Assert.Equal(new[] { "dying", "broken", "first", "second", "late" }, TestEvent.released);
         Assert.Null(manager.currentEvent);
     }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading;
 using DB;
 using DB.Meta;
+using DB.Meta.Extensions;
 using DynamicModels;
 using SaveData;
 using UI.Context;
@@ -212,7 +213,7 @@ public class RewardsTests
         Queue(Chain(1));
         Frames(1);
         var chain = Top<UIRaceChainContext>();
-        Assert.True(chain.IsAnimating() && chain.campaignId == 5000);
+        Assert.True(chain.IsAnimating() && RaceContextData.lastCampaignId == 5000);
         Frames(15);
         Assert.False(chain.IsAnimating());
         owner.Push<UICampaignMapContext>();
@@ -250,10 +251,18 @@ public class RewardsTests
         Frames(1);
         var banner = Top<UISpecialOfferBannerContext>();
         Assert.Equal(new[] { "Starter Pack", "-60%" }, new[] { banner.nameText.text, banner.discountText.text });
+        TimeTracker.instance.SetupTimer(starter.GetTimerName(), 0);
+        Assert.False(offers.IsOfferAvailable(starter));
 
         GlobalEventSystem.GlobalEventSystem<PurchaseSuccessfulEvent>.Raise(new PurchaseSuccessfulEvent(new PurchaseSuccessfulEvent.PurchaseInfo(starter)));
         Assert.Equal(new[] { 103, 3, 102 }, actual);
         Assert.False(offers.IsOfferAvailable(starter));
+
+        // an owned car and an owned mechanic close their offers
+        CarServiceManager.AddOwnedCar(2);
+        Resolve<SaveDataProxy>().Get<UpgradesSaveData>().ownedMechanics.Add(2);
+        Assert.False(offers.IsOfferAvailable(offers.GetStoreSpecialItems().Find(item => item.id == 103)));
+        Assert.False(offers.IsOfferAvailable(offers.GetStoreSpecialItems().Find(item => item.id == 3)));
     }
 
     [Fact]

@@ -3,8 +3,4 @@ public abstract class BaseState
     public virtual void OnEnter()
     {
     }
-
-    public virtual void OnLeave()
-    {
-    }
 }

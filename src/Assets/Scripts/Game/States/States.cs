@@ -9,10 +9,6 @@ public static class States
 
     public static void Change<T>() where T : BaseState, new()
     {
-        if (current != null)
-        {
-            current.OnLeave();
-        }
         current = new T();
         current.OnEnter();
         onEnterToNewState.Call(current);

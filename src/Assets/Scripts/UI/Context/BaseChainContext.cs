@@ -11,12 +11,9 @@ namespace UI.Context
 
         private bool m_isAnimating;
 
-        public int campaignId { get; private set; }
-
         // marks the completed stage (if any) with a tween unless shown instantly
-        public void Show(int completedStageId, int campaignId, bool instantly)
+        public void Show(int completedStageId, bool instantly)
         {
-            this.campaignId = campaignId;
             completedStageMark.gameObject.SetActive(completedStageId >= 0);
             if (completedStageId >= 0 && !instantly)
             {

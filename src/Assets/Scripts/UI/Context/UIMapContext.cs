@@ -7,7 +7,7 @@ namespace UI.Context
         {
             RaceContextData.lastCampaignId = campaignId;
             var raceChain = owner.Push<UIRaceChainContext>();
-            raceChain.Show(completedStageId, campaignId, instantly);
+            raceChain.Show(completedStageId, instantly);
             return raceChain;
         }
     }
