@@ -161,6 +161,10 @@ public class UpgradeTests
         var modal = owner.Get<UIUpgradeSkipModal>();
         Assert.Equal("20", modal.skipGoldCost.text);
         Assert.Equal("Skip 30 min", modal.skipWithAdCaption.text);
+        Assert.False(modal.vipBonusText.gameObject.activeSelf);
+        DependencyInjector.Resolve<VIPService>().SetLevel(1);
+        Frames(1);
+        Assert.True(modal.vipBonusText.gameObject.activeSelf && modal.vipBonusText.text.Length > 0);
         Pass(61);
         Frames(60);
         Assert.Equal("18", modal.skipGoldCost.text);
