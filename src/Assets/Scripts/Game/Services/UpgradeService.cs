@@ -167,14 +167,19 @@ public class UpgradeService : MonoBehaviour
     public bool HasFreeMechanics()
     {
         var mechanics = m_model.QueryAll<CarMechanicMetaMivatro>();
-        int owned = mechanics.FindAll(mechanic => mechanic.ownedByDefault || m_saves.ownedMechanics.Contains(mechanic.id)).Count;
+        int owned = mechanics.FindAll(IsOwned).Count;
         return owned > m_saves.upgrades.FindAll(node => node.state == CarUpgradeState.InProcess).Count;
     }
 
     public bool IsMechanicOwned(int mechanicId)
     {
         var mechanic = m_model.GetById<CarMechanicMetaMivatro>(mechanicId);
-        return mechanic != null && (mechanic.ownedByDefault || m_saves.ownedMechanics.Contains(mechanicId));
+        return mechanic != null && IsOwned(mechanic);
+    }
+
+    private bool IsOwned(CarMechanicMetaMivatro mechanic)
+    {
+        return mechanic.ownedByDefault || m_saves.ownedMechanics.Contains(mechanic.id);
     }
 
     public static CarMechanicMetaMivatro FindMechanicFromStoreItem(StoreItemMetaMivatro storeItem)
