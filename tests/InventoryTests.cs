@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using DB.Enums;
 using DB.Meta;
 using DI;
@@ -56,7 +58,13 @@ public class InventoryTests
         inventory.MarkAllAsSeens();
         Assert.Equal(0, inventory.GetNotSeensCount());
 
+        // the save keeps the types: a restart repairs nothing
+        var log = new StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(log);
         GameBoot.Restart();
+        System.Console.SetOut(console);
+        Assert.DoesNotContain("Correct", log.ToString());
         Assert.Equal(0, inventory.GetNotSeensCount());
         var part = inventory.GetCarPart(UpgradeName.Turbo, 3);
         Assert.NotNull(part);
@@ -115,10 +123,20 @@ public class InventoryTests
         Assert.DoesNotContain(inventory.Get(), i => i.stringId.Contains("#") || i.type == InventoryItemType.None);
         Assert.True(inventory.HasItems() || money.totalGold > 0);
 
-        inventory.Add(InventoryUtils.CreateContainer("container_1"));
-        inventory.GetItem("container_1").Activate(owner);
-        Assert.Null(inventory.GetItem("container_1"));
-        Assert.Equal(3, ModalText().Split('\n').Length);
+        // the window counts each drop once, also when two drops stack (5 drops of 4 kinds: often fuel twice)
+        for (int i = 0; i < 20; i++)
+        {
+            inventory.Clear();
+            int coins = money.totalMoney, gold = money.totalGold;
+            inventory.Add(InventoryUtils.CreateContainer("container_prepack_5001_5"));
+            inventory.GetItem("container_prepack_5001_5").Activate(owner);
+            Assert.Null(inventory.GetItem("container_prepack_5001_5"));
+            var lines = ModalText().Split('\n');
+            Assert.Equal(5, lines.Length);
+            int shown = lines.Sum(line => int.Parse(line.Substring(line.LastIndexOf('x') + 1)));
+            Assert.Equal(shown, inventory.Get().Sum(item => item.count) + money.totalMoney - coins + money.totalGold - gold);
+            owner.Get<UIModalWindowContext>().OnOkClick();
+        }
 
         // a container the data does not know is dropped by the next start
         inventory.Add(InventoryUtils.Create(InventoryItemType.Container, "container_99", 1));
@@ -165,6 +183,11 @@ public class InventoryTests
         inventory.GetItem("car_drawing_2").Activate(owner);
         Assert.True(CarServiceManager.IsCarOwned(2));
         Assert.Null(inventory.GetItem("car_drawing_2"));
+
+        // drawings of an owned car are left to the auto sale
+        inventory.Add(InventoryUtils.Create("car_drawing_2", 10));
+        inventory.GetItem("car_drawing_2").Activate(owner);
+        Assert.Equal(10, inventory.GetCount("car_drawing_2"));
     }
 
     [Fact]

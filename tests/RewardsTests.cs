@@ -100,7 +100,7 @@ public class RewardsTests
         Assert.Equal("2", window.levelText.text);
         Assert.Equal(4, window.rewardPanel.itemsViewer.items.Count);
         Assert.Equal(new[] { gold + 10, coins + 500, boosters + 2 }, new[] { money.totalGold, money.totalMoney, Count("booster_rpm") });
-        Assert.True(window.fuelRestoredMessage.gameObject.activeSelf && window.garageButton.activeSelf);
+        Assert.True(window.fuelRestoredMessage.gameObject.activeSelf && window.garageButton.activeSelf && Resolve<FuelService>().isFuelFull);
         window.ToGarageButton();
         Assert.True(States.current is GarageGUIState && DynamicModelManager.Get<CarSelection>().currentCarId == 2);
 
@@ -130,7 +130,6 @@ public class RewardsTests
     {
         Boot();
         Assert.Null(Show(RankUp(2)));
-        owner.Push<UIMapContext>();
         Queue(Chain(-1));
         Frames(3);
         Assert.Equal("Pro", Top<UIRewardContext>().rankText.text);
@@ -195,20 +194,29 @@ public class RewardsTests
     {
         Boot();
         Assert.False(GameEvent_CompenasateFreeRaces.IsNeedCompensate(1057001));
-        Resolve<SaveDataProxy>().Get<FreeRaceSaveData>().completedCheckpointIds.AddRange(new[] { 1, 2 });
+        var freeRaces = Resolve<SaveDataProxy>().Get<FreeRaceSaveData>();
+        freeRaces.completedCheckpointIds.AddRange(new[] { 1, 2 });
+        freeRaces.Save();
         Assert.True(GameEvent_CompenasateFreeRaces.IsNeedCompensate(1057001));
         int gold = money.totalGold, coins = money.totalMoney, fuel = Count("fuel");
         Queue(new GameEvent_CompenasateFreeRaces());
         Frames(1);
         Assert.EndsWith("120 experience and 3 items.", Top<UIModalWindowContext>().message.text);
         Assert.Equal(new[] { gold + 2, coins + 250, fuel + 2, 120 }, new[] { money.totalGold, money.totalMoney, Count("fuel"), Resolve<PlayerManager>().experience });
+
+        // paid once: the compensated checkpoints are gone from the save
+        CloseTop();
+        GameBoot.Restart();
+        Queue(new GameEvent_CompenasateFreeRaces());
+        Frames(2);
+        Assert.Null(owner.Get<UIModalWindowContext>());
+        Assert.Equal(gold + 2, money.totalGold);
     }
 
     [Fact]
     public void RaceChainOnceNotOverCampaignMap()
     {
         Boot();
-        owner.Push<UIMapContext>();
         Queue(Chain(1));
         Queue(Chain(1));
         Frames(1);

@@ -21,8 +21,17 @@ public class UpgradeTests
     private static ContextOwner owner => DependencyInjector.Resolve<ContextOwner>();
     private static MoneyManager cash => MoneyManager.instance;
 
-    // the starting container and the auto sale are random: close what shows, set money and parts
+    // the starting container is random: close what shows, set money and level-3 parts
     private static void Boot(int money, int gold, int turboParts)
+    {
+        StartAndClose();
+        cash.AddMoney(money - cash.totalMoney);
+        cash.AddGold(gold - cash.totalGold);
+        Inventory.instance.Spend("car_part_turbo_3", Parts());
+        Inventory.instance.Add(InventoryUtils.Create("car_part_turbo_3", turboParts));
+    }
+
+    private static void StartAndClose()
     {
         GameBoot.Start();
         for (int i = 0; i < 5 && GameNotifyManager.instance.currentEvent != null; i++)
@@ -30,24 +39,31 @@ public class UpgradeTests
             owner.Back();
             Frames(2);
         }
-        cash.AddMoney(money - cash.totalMoney);
-        cash.AddGold(gold - cash.totalGold);
-        Inventory.instance.Spend("car_part_turbo_1", Parts());
-        Inventory.instance.Add(InventoryUtils.Create("car_part_turbo_1", turboParts));
     }
 
     private static void Frames(int count) => PlayerLoop.RunFrames(count, 0.02f);
 
-    private static int Parts() => Inventory.instance.GetCount("car_part_turbo_1");
+    private static int Parts() => Inventory.instance.GetCount("car_part_turbo_3");
+
+    // levels 1 and 2 need no parts; level 3 opens when they are installed
+    private static void InstallTurboLevels1And2()
+    {
+        for (int level = 1; level <= 2; level++)
+        {
+            up.SetUpgradeInProcess(1, Turbo, level, 1);
+            up.ForceDeliveryUpgrade(1, Turbo, level);
+            up.SetUpgradeInstalled(1, Turbo, level);
+        }
+    }
 
     private static T Create<T>() where T : Component => UnityEngine.Object.Instantiate(Resources.Load<T>("UI/" + typeof(T).Name));
 
-    private static UpgradeStatePanel Panel(UpgradeName type = Turbo)
+    private static UpgradeStatePanel Panel(UpgradeName type = Turbo, int level = 1)
     {
         var panel = Create<UpgradeStatePanel>();
         panel.partsTexts.Add(new GameObject("t").AddComponent<TextMeshProUGUI>());
         panel.costTexts.Add(new GameObject("t").AddComponent<TextMeshProUGUI>());
-        panel.Link(owner, 1, type, 1);
+        panel.Link(owner, 1, type, level);
         return panel;
     }
 
@@ -78,34 +94,58 @@ public class UpgradeTests
     }
 
     [Fact]
-    public void PanelBuysWithPartsAndMoneyThenInstalls()
+    public void NewPlayerUpgradesWithWhatTheGameGave()
     {
-        Boot(600, 0, 4);
+        StartAndClose();
+        int money = cash.totalMoney;
+        var levelUp = new GameEvent_LevelUp();
+        levelUp.Init(2);
+        GameNotifyManager.instance.AddGameEvent(levelUp);
+        Frames(1);
+        owner.Get<UIRewardContext>().OkButton();
+        Assert.Equal(money + 500, cash.totalMoney);
+
         var panel = Panel();
         Assert.True(panel.stateBuy.activeSelf);
-        Assert.Equal("4/4", panel.partsTexts[0].text);
-        Assert.Equal("500", panel.costTexts[0].text);
+        Assert.Equal("", panel.partsTexts[0].text);
         panel.OnBuyClick();
         Assert.True(panel.stateInProcess.gameObject.activeSelf);
-        Assert.Equal("10:00", panel.stateInProcess.timerText.text);
+        Assert.Equal(money, cash.totalMoney);
+        up.ForceDeliveryUpgrade(1, Turbo, 1);
+        panel.OnInstallClick();
+        Assert.True(up.IsUpgradeState(1, Turbo, 1, Installed));
+    }
+
+    [Fact]
+    public void PanelBuysWithPartsAndMoneyThenInstalls()
+    {
+        Boot(1600, 0, 4);
+        InstallTurboLevels1And2();
+        var panel = Panel(Turbo, 3);
+        Assert.True(panel.stateBuy.activeSelf);
+        Assert.Equal("4/4", panel.partsTexts[0].text);
+        Assert.Equal("1,500", panel.costTexts[0].text);
+        panel.OnBuyClick();
+        Assert.True(panel.stateInProcess.gameObject.activeSelf);
+        Assert.Equal("1:00:00", panel.stateInProcess.timerText.text);
         Assert.Equal(100, cash.totalMoney);
         Assert.Equal(0, Parts());
 
-        up.ForceDeliveryUpgrade(1, Turbo, 1);
+        up.ForceDeliveryUpgrade(1, Turbo, 3);
         Assert.True(panel.stateProcessed.activeSelf);
         panel.OnInstallClick();
         Assert.True(panel.stateInstalled.activeSelf);
-        Assert.True(up.IsUpgradeState(1, Turbo, 1, Installed));
+        Assert.True(up.IsUpgradeState(1, Turbo, 3, Installed));
     }
 
     [Fact]
     public void NoFreeMechanicUntilOneIsBought()
     {
-        Boot(1000, 0, 4);
+        Boot(1000, 0, 0);
         up.SetUpgradeInProcess(1, Ecu, 1, 300);
         Panel().OnBuyClick();
         Assert.NotNull(owner.Get<UINoFreeMechanicsPanelContext>());
-        Assert.Equal(4, Parts());
+        Assert.Equal(1000, cash.totalMoney);
         Assert.Equal(Unlocked, up.GetUpgradeState(1, Turbo, 1));
 
         var mechanic = new PurchaseSuccessfulEvent.PurchaseInfo(new StoreItemMetaMivatro { id = 3 });
@@ -118,7 +158,7 @@ public class UpgradeTests
     [Fact]
     public void NotEnoughMoneyOpensTheShop()
     {
-        Boot(100, 0, 4);
+        Boot(100, 0, 0);
         var panel = Panel();
         Assert.True(panel.stateNoMoney.activeSelf);
         panel.OnBuyClick();
@@ -133,28 +173,31 @@ public class UpgradeTests
     [Fact]
     public void MissingPartsFromHalfAreBoughtForGold()
     {
-        Boot(1000, 10, 1);
-        var panel = Panel();
+        Boot(2000, 20, 1);
+        InstallTurboLevels1And2();
+        var panel = Panel(Turbo, 3);
         Assert.True(panel.stateNoParts.activeSelf);
         panel.OnBuyPartsClick();
         Assert.Equal("Car parts", owner.Get<UIModalWindowContext>().title.text);
 
-        Inventory.instance.AddItems(new List<InventoryItem> { InventoryUtils.Create("car_part_turbo_1", 1) });
+        Inventory.instance.AddItems(new List<InventoryItem> { InventoryUtils.Create("car_part_turbo_3", 1) });
         Assert.True(panel.stateBuyParts.activeSelf);
         panel.OnBuyPartsClick();
         var modal = owner.Get<UIModalBuyForCashContext>();
-        Assert.Equal("4", modal.cost.text);
+        Assert.Equal("12", modal.cost.text);
         Assert.Equal("Buy the 2 missing parts for gold?", modal.message.text);
         modal.OnOkClick();
-        Assert.Equal(6, cash.totalGold);
+        Assert.Equal(8, cash.totalGold);
         Assert.Equal(4, Parts());
         Assert.True(panel.stateBuy.activeSelf);
+        GameBoot.Restart();
+        Assert.Equal(4, Parts());
     }
 
     [Fact]
     public void SkipCostFollowsTimeGoldDeliversAdCuts()
     {
-        Boot(1000, 30, 4);
+        Boot(1000, 30, 0);
         var panel = Panel();
         panel.OnBuyClick();
         panel.OnSkipProcessClick();
@@ -173,6 +216,7 @@ public class UpgradeTests
         cash.SubGold(20);
         modal.OnSkipWithGoldButton();
         Assert.Equal(UIShopContext.ShopEnteredReasonType.UpgradeSkipDelivery, owner.Get<UIShopContext>().reason);
+        Assert.Same(owner.Get<UIShopContext>(), owner.GetTopContextItem(false));
         cash.AddGold(20);
         modal.OnSkipWithGoldButton();
         Assert.Equal(12, cash.totalGold);

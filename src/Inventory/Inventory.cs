@@ -114,7 +114,6 @@ public class Inventory : MonoBehaviour
 				if (newItem != null && newItem.GetType() != typeof(InventoryItem))
 				{
 					Debug.LogWarning($"[Inventory] Correct InventoryItem type for: {item.stringId} to: {newItem.GetType()}");
-					newItem.seen = item.seen;
 					m_items[i] = newItem;
 					containerChanged = true;
 				}

@@ -71,6 +71,8 @@ public static class GeneralExtensions
 
     public static string FormatLocalizedNumberWithK(this float value, string format)
     {
+        // the engine's runtime prints a float with 7 significant digits
+        format = string.IsNullOrEmpty(format) ? "G7" : format;
         if (System.Math.Abs(value) >= 1000f)
         {
             return (value / 1000f).ToString(format, CultureInfo.InvariantCulture) + "K";

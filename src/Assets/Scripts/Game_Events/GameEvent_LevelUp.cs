@@ -75,6 +75,10 @@ public class GameEvent_LevelUp : GameNotifyEvent
         if (reward != null)
         {
             bool isFuelIsNotFull = !DependencyInjector.Resolve<FuelService>().isFuelFull;
+            if (isFuelIsNotFull)
+            {
+                DependencyInjector.Resolve<FuelService>().ChangeFuel(DependencyInjector.Resolve<FuelService>().maxFuel, false);
+            }
             var owner = CurrentContextOwner();
             if (owner != null)
             {

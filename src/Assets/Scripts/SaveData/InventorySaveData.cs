@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using DI;
+using Newtonsoft.Json;
 
 namespace SaveData
 {
     public class InventorySaveData
     {
         public bool startingContainerReceived;
+        [JsonProperty(ItemTypeNameHandling = TypeNameHandling.Auto)]
         public List<InventoryItem> items = new List<InventoryItem>();
 
         public List<InventoryItem> Get()
@@ -13,10 +15,9 @@ namespace SaveData
             return items;
         }
 
-        // Stored as plain items; Inventory.FixInventory turns them back into their typed classes.
         public void Set(List<InventoryItem> newItems)
         {
-            items = newItems.ConvertAll(item => new InventoryItem(item.type, item.count) { stringId = item.stringId, seen = item.seen });
+            items = newItems;
             Save();
         }
 

@@ -17,8 +17,13 @@ public static class CarDrawingsAndPartsUtils
         return InventoryIDs.CAR_DRAWING_PREFIX + carId;
     }
 
+    // drawings of an owned car are compensated by the auto sale on the world map
     public static void TryGetCar(ContextOwner owner, int carId)
     {
+        if (CarServiceManager.IsCarOwned(carId))
+        {
+            return;
+        }
         int required = GetDrawingsMaxCount(carId);
         int missing = required - Inventory.instance.GetCount(GetDrawingStringId(carId));
         if (missing > 0)

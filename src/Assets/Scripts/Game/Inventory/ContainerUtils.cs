@@ -85,8 +85,9 @@ public static class ContainerUtils
     public static void OpenContainer(ContextOwner owner, string containerStringId)
     {
         var items = Generate(containerStringId, 1).GetItems();
-        Inventory.instance.AddItems(items);
+        // AddItems stacks later drops onto the first one of an id
         var lines = items.ConvertAll(item => item.stringId + " x" + item.count);
+        Inventory.instance.AddItems(items);
         UIModalWindowContext.ShowLocalized(owner, LocDB.Get("#ui_container_opened_title"), string.Join("\n", lines), LocDB.Get("#ui_ok"), null, null, null);
     }
 }

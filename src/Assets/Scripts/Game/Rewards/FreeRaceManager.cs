@@ -30,6 +30,8 @@ public class FreeRaceManager
                 rewards.Add(checkpoint.compensation);
             }
         }
+        save.completedCheckpointIds.Clear();
+        save.Save();
         return rewards;
     }
 

@@ -1,4 +1,5 @@
 using DB.Meta;
+using UI.Context;
 using UnityEngine;
 
 public class UIShopContext : BaseContext
@@ -12,6 +13,12 @@ public class UIShopContext : BaseContext
 
     public StoreItemType tab { get; private set; }
     public ShopEnteredReasonType reason { get; private set; }
+
+    // opened from modal windows too: it shows above them
+    public override ContextPreferredOrder preferredDisplayOrder
+    {
+        get { return ContextPreferredOrder.ModalWindow; }
+    }
 
     public static void Show(ContextOwner owner, StoreItemType tab, ShopEnteredReasonType reason, bool animated)
     {

@@ -373,6 +373,7 @@ public class UpgradeStatePanel : MonoBehaviour
                         if (success)
                         {
                             m_carPart.Add(missingCount);
+                            m_inventory.Save();
                             UpdateState();
 
                             DependencyInjector.Resolve<PelvaLixAnalyticsEventHandler>()
