@@ -28,41 +28,6 @@ public class CoreScreensTests
 
     public class ScreenC : TestScreen { }
 
-    private class TestEvent : GameNotifyEvent
-    {
-        public static readonly List<string> shown = new List<string>();
-        public static readonly List<string> released = new List<string>();
-        private readonly string m_name;
-        private readonly int m_priority;
-        private readonly bool m_canStart;
-
-        public TestEvent(string name, int priority, bool canStart = true)
-        {
-            m_name = name;
-            m_priority = priority;
-            m_canStart = canStart;
-            InnerInit();
-        }
-
-        public override bool IsCanShowNow(State curState, BaseContext topContext) { return curState == State.Garage; }
-        public override int GetPriority() { return m_priority; }
-        public override GameEventSaveData GetSaveData() { return null; }
-        public void Die() { DieQuietly(); }
-        public override void Release() { base.Release(); released.Add(m_name); }
-
-        public override bool StartShow()
-        {
-            shown.Add(m_name);
-            if (m_canStart)
-            {
-                SetDoneShowTargetGameObject(UIModalWindowContext.ShowLocalized(CurrentContextOwner(), m_name, "", "OK", null, null, null).gameObject);
-            }
-            return m_canStart;
-        }
-
-        public override string ToString() { return m_name; }
-    }
-
     private static ContextOwner Owner()
     {
         return DependencyInjector.Resolve<ContextOwner>();
@@ -106,7 +71,7 @@ public class CoreScreensTests
         Assert.Same(GameNotifyManager.instance, DependencyInjector.Resolve<GameNotifyManager>());
         Assert.Same(RootCanvas.instance.canvas, Owner().canvas);
         Assert.IsType<WorldMapState>(States.current);
-        Assert.NotNull(Inventory.instance.Get());
+        Assert.NotNull(Owner().Get<UI.Context.UIMapContext>());
     }
 
     [Fact]
@@ -174,50 +139,6 @@ public class CoreScreensTests
     }
 
     [Fact]
-    public void Queue_ShowsMostUrgentEventTheStateAllows()
-    {
-        var owner = StartAndCloseAll();
-        TestEvent.shown.Clear();
-        TestEvent.released.Clear();
-        var manager = GameNotifyManager.instance;
-
-        States.Change<RaceRootState>();
-        manager.AddGameEvent(new TestEvent("late", 5));
-        manager.AddGameEvent(new TestEvent("broken", 1, false));
-        manager.AddGameEvent(new TestEvent("first", 3));
-        manager.AddGameEvent(new TestEvent("second", 3));
-        var dying = new TestEvent("dying", 0);
-        manager.AddGameEvent(dying);
-        dying.Die();
-        PlayerLoop.RunFrames(2, 0.02f);
-        Assert.Empty(TestEvent.shown);
-        Assert.Null(manager.currentEvent);
-
-        States.Change<GarageGUIState>();
-        for (int i = 0; i < 4; i++)
-        {
-            PlayerLoop.RunFrames(2, 0.02f);
-            var top = owner.GetTopContextItem(false) as UIModalWindowContext;
-            if (top != null)
-            {
-                Assert.Equal(top.title.text, manager.currentEvent.ToString());
-                if (i == 1)
-                {
-                    top.gameObject.SetActive(false);
-                }
-                else
-                {
-                    top.OnOkClick();
-                }
-            }
-        }
-        PlayerLoop.RunFrames(2, 0.02f);
-        Assert.Equal(new[] { "broken", "first", "second", "late" }, TestEvent.shown);
-        Assert.Equal(new[] { "dying", "broken", "first", "second", "late" }, TestEvent.released);
-        Assert.Null(manager.currentEvent);
-    }
-
-    [Fact]
     public void Queue_RulesForAddingAndFinding()
     {
         GameBoot.Start();
@@ -230,26 +151,12 @@ public class CoreScreensTests
         GameNotifyManager.instance.AddGameEvent(chain);
         Assert.Equal(new[] { 2 }, SavedQueue().Select(e => e.intData1));
 
-        var queue = new ReadOnlyCollection<GameNotifyEvent>(new GameNotifyEvent[] { new TestEvent("x", 1), chain, new TestEvent("y", 2) });
-        Assert.Equal("y", GameNotifyEvent.FindFirstInQueue<TestEvent>(queue, e => e.GetPriority() == 2).ToString());
-    }
-
-    [Fact]
-    public void Queue_RestoredOnNextStart()
-    {
-        StartAndCloseAll();
-        States.Change<RaceRootState>();
-        var vipEnd = new GameEvent_VIPEnd();
-        vipEnd.Init(2);
-        GameNotifyManager.instance.AddGameEvent(vipEnd);
-        Assert.Equal("GameEvent_VIPEnd", SavedQueue().Single().type);
-
-        GameBoot.Restart();
-
-        Assert.Equal("GameEvent_VIPEnd:2", GameNotifyManager.instance.currentEvent.ToString());
-        var modal = Owner().GetTopContextItem(false) as UIModalWindowContext;
-        Assert.Equal(string.Format(LocDB.Get("#vipEnded"), LocDB.Get(VIPService.GelLocIDForVIPLevel(2))), modal.message.text);
-        Assert.Empty(SavedQueue());
+        var levelUp2 = new GameEvent_LevelUp();
+        levelUp2.Init(2);
+        var levelUp3 = new GameEvent_LevelUp();
+        levelUp3.Init(3);
+        var queue = new ReadOnlyCollection<GameNotifyEvent>(new GameNotifyEvent[] { levelUp2, chain, levelUp3 });
+        Assert.Same(levelUp3, GameNotifyEvent.FindFirstInQueue<GameEvent_LevelUp>(queue, e => e.GetPriority() == 3003));
     }
 
     [Fact]

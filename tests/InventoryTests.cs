@@ -92,6 +92,11 @@ public class InventoryTests
         Assert.False(inventory.HasItems());
     }
 
+    private static int PartsOfLevel(int level)
+    {
+        return inventory.FindAll(item => item.ItemPredicate<InventoryItemCarPart>(part => part.upgradeLevel == level)).Sum(item => item.count);
+    }
+
     [Fact]
     public void NewPlayerOpensTheStartingContainerOnce()
     {
@@ -100,8 +105,11 @@ public class InventoryTests
         var saves = DependencyInjector.Resolve<SaveDataProxy>().Get<InventorySaveData>();
         Assert.True(saves.startingContainerReceived);
         Assert.Equal(0, inventory.GetCount(InventoryItemType.Container));
-        Assert.True(inventory.HasItems() || money.totalMoney > 0 || money.totalGold > 0);
-        Assert.NotNull(ContainerUtils.FindContainerMetaGrom(ContainerUtils.MakePrePackContainerNameForChapter(DependencyInjector.Resolve<Custom.ChapterManager>().GetLastUnlockedChapterId(), 5)));
+        // each of the starting container's 3 drops is one unit (1 fuel, 1 booster, 10 gold, 500 coins, 3 level-3 or 2 level-4 parts);
+        // the pre-pack's 5 drops (1 fuel, 1 booster, 300 coins, 2 level-3 parts) add at least one unit more
+        int units = inventory.GetCount(InventoryItemType.Fuel) + inventory.GetCount(InventoryItemType.Booster) + money.totalGold / 10
+            + (money.totalMoney + 499) / 500 + (PartsOfLevel(3) + 2) / 3 + PartsOfLevel(4) / 2;
+        Assert.True(units > 3);
 
         int count = inventory.GetCount(InventoryItemType.CarPart) + inventory.GetCount(InventoryItemType.Booster) + inventory.GetCount(InventoryItemType.Fuel);
         int cash = money.totalMoney + money.totalGold;

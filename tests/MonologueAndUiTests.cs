@@ -138,19 +138,21 @@ public class MonologueAndUiTests
 		Frames(1);
 		Assert.True(level.transform.GetChild(1).localPosition == new Vector3(5, 0, 3));
 		Assert.True(gizmo.category == category && gizmo.dayNightSwitcher != null);
-		int preloaded = TexturePreloader.preloadedCount;
+		var log = new System.IO.StringWriter();
+		var console = System.Console.Out;
+		System.Console.SetOut(log);
 		gizmo.PreloadObject();
-		Assert.Equal(preloaded + 1, TexturePreloader.preloadedCount);
+		System.Console.SetOut(console);
+		Assert.Contains(": 1 new textures preloaded", log.ToString());
 	}
 
 	[Fact]
 	public void ScreenshotIsResizedByHeight()
 	{
-		PlayerLoop.Reset();
-		var canvas = new GameObject("Canvas");
-		var part = (RectTransform)Child(canvas, "Part", 400, 300).transform;
+		GameBoot.Start();
+		var part = (RectTransform)Child(RootCanvas.instance.gameObject, "Part", 400, 300).transform;
 		Texture2D shot = null;
-		canvas.AddComponent<RootCanvas>().StartCoroutine(GUIComponentScreenshotUtility.TakeComponentScreenshot(part, null, t => shot = t, 150));
+		RootCanvas.instance.StartCoroutine(GUIComponentScreenshotUtility.TakeComponentScreenshot(part, null, t => shot = t, 150));
 		Frames(3);
 		Assert.Equal((200, 150), (shot.width, shot.height));
 	}

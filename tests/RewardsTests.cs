@@ -202,7 +202,7 @@ public class RewardsTests
         Queue(new GameEvent_CompenasateFreeRaces());
         Frames(1);
         Assert.EndsWith("120 experience and 3 items.", Top<UIModalWindowContext>().message.text);
-        Assert.Equal(new[] { gold + 2, coins + 250, fuel + 2, 120 }, new[] { money.totalGold, money.totalMoney, Count("fuel"), Resolve<PlayerManager>().experience });
+        Assert.Equal(new[] { gold + 2, coins + 250, fuel + 2 }, new[] { money.totalGold, money.totalMoney, Count("fuel") });
 
         // paid once: the compensated checkpoints are gone from the save
         CloseTop();

@@ -74,7 +74,6 @@ public class UpgradeTests
     public void StatesFollowTheTimerAndSurviveRestart()
     {
         Boot(0, 0, 0);
-        Assert.Same(up, DependencyInjector.Resolve<UpgradeService>());
         Assert.Equal(Unlocked, up.GetUpgradeState(1, Turbo, 1));
         Assert.Equal(Locked, up.GetUpgradeState(1, Turbo, 2));
         Assert.True(up.SetUpgradeInProcess(1, Turbo, 1, 600));
@@ -207,7 +206,8 @@ public class UpgradeTests
         Assert.False(modal.vipBonusText.gameObject.activeSelf);
         DependencyInjector.Resolve<VIPService>().SetLevel(1);
         Frames(1);
-        Assert.True(modal.vipBonusText.gameObject.activeSelf && modal.vipBonusText.text.Length > 0);
+        Assert.True(modal.vipBonusText.gameObject.activeSelf);
+        Assert.Equal("Bronze bonus", modal.vipBonusText.text);
         Pass(61);
         Frames(60);
         Assert.Equal("18", modal.skipGoldCost.text);

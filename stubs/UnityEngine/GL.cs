@@ -59,7 +59,6 @@ namespace UnityEngine
 	[System.Flags]
 	public enum DrivenTransformProperties
 	{
-		None = 0,
 		ScaleX = 1 << 14,
 		ScaleY = 1 << 15
 	}

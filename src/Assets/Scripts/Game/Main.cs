@@ -24,8 +24,8 @@ public class Main : MonoBehaviour
         Create<MivatroDatabase.MivatroDictionariesManager>();
         Create<DB.BaseModel>();
         Create<TimeTracker>();
-        UpgradeService.instance = Create<UpgradeService>();
-        GameNotifyManager.instance = Create<GameNotifyManager>();
+        Create<UpgradeService>();
+        Create<GameNotifyManager>();
         Create<InventoryItemIcons>();
         Create<InventoryPools>();
         Create<Inventory>();

@@ -33,14 +33,11 @@ namespace DB.Enums
         None = 0,
         Common = 1,
         Rare = 2,
-        Epic = 3,
-        Legendary = 4,
         ChapterPrePack = 5
     }
 
     public enum CarIconType
     {
-        Small,
         Big
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class GameNotifyManager : MonoBehaviour
 {
-    public static GameNotifyManager instance { get; set; }
+    public static GameNotifyManager instance { get; private set; }
 
     public GameNotifyEvent currentEvent { get; private set; }
 
@@ -16,6 +16,7 @@ public class GameNotifyManager : MonoBehaviour
     // restores the saved queue before the start can add anything to it
     private void Awake()
     {
+        instance = this.InitInstance(instance);
         m_saveData = DependencyInjector.Resolve<SaveDataProxy>().Get<GameNotifyQueueSaveData>();
         foreach (var data in m_saveData.events)
         {
@@ -30,6 +31,11 @@ public class GameNotifyManager : MonoBehaviour
             Debug.Log("[GameNotifyManager] restored " + m_queue.Count + " queued events");
         }
         SaveQueue();
+    }
+
+    private void OnDestroy()
+    {
+        instance = this.ReleaseInstance(instance);
     }
 
     public void AddGameEvent(GameNotifyEvent gameEvent)

@@ -7,11 +7,6 @@ public static class TexturePreloader
 {
 	private static readonly HashSet<Sprite> s_preloaded = new HashSet<Sprite>();
 
-	public static int preloadedCount
-	{
-		get { return s_preloaded.Count; }
-	}
-
 	public static void PreloadObject(GameObject go)
 	{
 		int count = 0;

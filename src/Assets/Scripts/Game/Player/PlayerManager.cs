@@ -14,11 +14,6 @@ public class PlayerManager
         get { return save.level; }
     }
 
-    public int experience
-    {
-        get { return save.experience; }
-    }
-
     public void AddExperience(int amount)
     {
         save.experience += amount;

@@ -32,7 +32,7 @@ public class MoneyManager
         saves.money += amount;
         saves.Save();
         Debug.Log("[Money] money " + amount + ", total " + saves.money);
-        OnMoneyChanged?.Invoke(saves.money);
+        OnMoneyChanged.Call(saves.money);
     }
 
     public void AddGold(int amount)
@@ -40,7 +40,7 @@ public class MoneyManager
         saves.gold += amount;
         saves.Save();
         Debug.Log("[Money] gold " + amount + ", total " + saves.gold);
-        OnGoldChanged?.Invoke(saves.gold);
+        OnGoldChanged.Call(saves.gold);
     }
 
     public bool SubMoney(int amount)

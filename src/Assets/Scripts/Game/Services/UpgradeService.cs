@@ -12,7 +12,7 @@ using Utils.CustomEvents;
 // Upgrades of the cars: per car, type and level, a state from the data and the saves; setup timers on TimeTracker.
 public class UpgradeService : MonoBehaviour
 {
-    public static UpgradeService instance { get; set; }
+    public static UpgradeService instance { get; private set; }
 
     public event Action<int, UpgradeName, int> UpgradeCollectedEvent;
     public event Action<int, UpgradeName, int> UpgradeStartedEvent;
@@ -25,6 +25,7 @@ public class UpgradeService : MonoBehaviour
 
     private void Awake()
     {
+        instance = this.InitInstance(instance);
         m_model = DependencyInjector.Resolve<BaseModel>();
         m_saves = DependencyInjector.Resolve<SaveDataProxy>().Get<UpgradesSaveData>();
         GlobalEventSystem.GlobalEventSystem<PurchaseSuccessfulEvent>.EventHappened += OnPurchaseSuccessful;
@@ -32,6 +33,7 @@ public class UpgradeService : MonoBehaviour
 
     private void OnDestroy()
     {
+        instance = this.ReleaseInstance(instance);
         GlobalEventSystem.GlobalEventSystem<PurchaseSuccessfulEvent>.EventHappened -= OnPurchaseSuccessful;
     }
 
@@ -58,7 +60,7 @@ public class UpgradeService : MonoBehaviour
                 SetUpgradeProcessed(node.carId, node.type, node.level);
             }
         }
-        UpgradeTimerChangeEvent?.Invoke(Time.deltaTime);
+        UpgradeTimerChangeEvent.Call(Time.deltaTime);
     }
 
     public T GetUpgradeByLevel<T>(UpgradeName upgradeType, int upgradeLevel, int carId)
@@ -114,8 +116,14 @@ public class UpgradeService : MonoBehaviour
         Debug.Log(string.Format("[Upgrades] car {0} {1} {2} in process for {3} s", carId, upgradeType, upgradeLevel, setupTime));
         // parts and money are taken (collected) and a mechanic starts at once, so Collected is never kept:
         // the state panel asks again to start a Collected upgrade until it is no longer Collected
-        UpgradeCollectedEvent?.Invoke(carId, upgradeType, upgradeLevel);
-        UpgradeStartedEvent?.Invoke(carId, upgradeType, upgradeLevel);
+        if (UpgradeCollectedEvent != null)
+        {
+            UpgradeCollectedEvent(carId, upgradeType, upgradeLevel);
+        }
+        if (UpgradeStartedEvent != null)
+        {
+            UpgradeStartedEvent(carId, upgradeType, upgradeLevel);
+        }
         return true;
     }
 
@@ -127,7 +135,10 @@ public class UpgradeService : MonoBehaviour
         }
         SetState(carId, upgradeType, upgradeLevel, CarUpgradeState.Installed);
         Debug.Log(string.Format("[Upgrades] car {0} {1} {2} installed", carId, upgradeType, upgradeLevel));
-        UpgradeInstalledEvent?.Invoke(carId, upgradeType, upgradeLevel);
+        if (UpgradeInstalledEvent != null)
+        {
+            UpgradeInstalledEvent(carId, upgradeType, upgradeLevel);
+        }
     }
 
     public float GetSetupTimer(int carId, UpgradeName upgradeType, int upgradeLevel)
@@ -217,7 +228,10 @@ public class UpgradeService : MonoBehaviour
         TimeTracker.instance.RemoveTimer(GetTimerName(carId, upgradeType, upgradeLevel));
         SetState(carId, upgradeType, upgradeLevel, CarUpgradeState.Processed);
         Debug.Log(string.Format("[Upgrades] car {0} {1} {2} processed", carId, upgradeType, upgradeLevel));
-        UpgradeProcessedEvent?.Invoke(carId, upgradeType, upgradeLevel);
+        if (UpgradeProcessedEvent != null)
+        {
+            UpgradeProcessedEvent(carId, upgradeType, upgradeLevel);
+        }
         GameNotifyManager.instance.AddGameEvent(new GameEvent_UpgradeComplete());
     }
 

@@ -39,12 +39,12 @@ public class UIModalBuyForCashContext : BaseContext
             UIShopContext.Show(owner, StoreItemType.Hard, UIShopContext.ShopEnteredReasonType.None, true);
             return;
         }
-        m_onOk?.Invoke();
+        m_onOk.Call();
     }
 
     public void OnCancelClick()
     {
         Back();
-        m_onCancel?.Invoke();
+        m_onCancel.Call();
     }
 }
