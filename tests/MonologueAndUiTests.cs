@@ -136,7 +136,7 @@ public class MonologueAndUiTests
 		gizmo.prefab = prefab;
 		Assert.True(gizmo.GetBounds(out var b) && b.center == new Vector3(0, 2.75f, 0) && b.size == new Vector3(3, 5.5f, 3));
 		Frames(1);
-		Assert.True(level.transform.GetChild(1).localPosition == new Vector3(5, 0, 3));
+		Assert.True(level.transform.Cast<Transform>().Last().localPosition == new Vector3(5, 0, 3));
 		Assert.True(gizmo.category == category && gizmo.dayNightSwitcher != null);
 		var log = new System.IO.StringWriter();
 		var console = System.Console.Out;

@@ -61,7 +61,6 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get { return m_parent; } set { SetParent(value); } }
-		public Transform GetChild(int index) { return m_children[index]; }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform parent) { SetParent(parent, true); }
