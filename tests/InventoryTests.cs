@@ -130,6 +130,9 @@ public class InventoryTests
         Assert.Null(inventory.GetItem("container_2"));
         Assert.DoesNotContain(inventory.Get(), i => i.stringId.Contains("#") || i.type == InventoryItemType.None);
         Assert.True(inventory.HasItems() || money.totalGold > 0);
+        inventory.Add(InventoryUtils.Create("container_2", 2));
+        ((InventoryItemContainer)InventoryUtils.Create("container_2", 1)).SilentOpenAll();
+        Assert.Equal(1, inventory.GetCount("container_2"));
 
         // the window counts each drop once, also when two drops stack (5 drops of 4 kinds: often fuel twice)
         for (int i = 0; i < 20; i++)
@@ -231,6 +234,9 @@ public class InventoryTests
             }
         }
         Assert.Equal(new[] { "car_part_ecu_2" }, shown);
+
+        viewer.ChangeItem(InventoryUtils.Create("booster_rpm", 0));
+        Assert.Equal(4, viewer.items.Count);
     }
 
     [Fact]

@@ -69,7 +69,9 @@ public class MonologueAndUiTests
 		Assert.True(!first.gameObject.activeSelf && panel.characterAvatar.transform.localScale.x == 1f);
 		Assert.Equal("Chief Mechanic|Think you can beat my time of 0:59 on Pier?|Bring it on!", Texts(panel.titleText, panel.messageText, ui.tapHintCaption));
 		Get<GameManager>().SetGamePause(true);
-		Frames(8);
+		Frames(2);
+		Assert.True(ui.tapBox.transform.localScale.x < 1f);
+		Frames(6);
 		Assert.True(Alpha(ui) == 1f && ui.tapBox.transform.localScale.x == 1f);
 		ui.OnTap();
 		Frames(2);
@@ -162,6 +164,8 @@ public class MonologueAndUiTests
 	{
 		GameBoot.Start();
 		Assert.NotNull(RootCanvas.instance.canvas);
+		PlayerLoop.Reset();
+		new GameObject("Reference").AddComponent<ReferenceCanvasScaler>();
 		Screen.width = 1440;
 		Screen.safeArea = new Rect(0, 54, 1440, 972);
 		var popup = new GameObject("Popup");
@@ -193,7 +197,9 @@ public class MonologueAndUiTests
 		Set("speed", 100f);
 		Set("totalAngle", 450f);
 		Set("OnEnd", new Action<object>(_ => ended++));
-		Frames(20);
+		Frames(1);
+		Assert.Equal(62.83f, rotate.transform.localRotation.eulerAngles.z, 1);
+		Frames(19);
 		Assert.Equal(1, ended);
 		Assert.Equal(90f, rotate.transform.localRotation.eulerAngles.z, 2);
 	}

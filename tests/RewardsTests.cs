@@ -166,12 +166,13 @@ public class RewardsTests
     public void RewardAnimationsEndLoopAndSkip()
     {
         Boot();
+        Resources.Load<UIRewardContext>("UI/UIRewardContext").GetComponent<RewardsAnimation>().chevron.transform.localPosition = new Vector3(0, 40, 0);
         var animation = Show(LevelUp(2)).GetComponent<RewardsAnimation>();
         Assert.Equal(0f, animation.mainCanvasGroup.alpha);
         Frames(25);
         Assert.Equal(new[] { 1f, 1f, 1f }, new[] { animation.mainCanvasGroup.alpha, animation.rewardListCanvasGroup.alpha, animation.badge.transform.localScale.x });
         var chevron = animation.chevron.transform;
-        float originY = chevron.localPosition.y;
+        float originY = 40f;
         string heights = "";
         for (int i = 0; i < 50; i++, Frames(1))
         {

@@ -155,6 +155,23 @@ public class UpgradeTests
     }
 
     [Fact]
+    public void CollectedUpgradeWaitsForAMechanicThenStarts()
+    {
+        Boot(1000, 0, 0);
+        DependencyInjector.Resolve<SaveData.SaveDataProxy>().Get<SaveData.UpgradesSaveData>().upgrades
+            .Add(new SaveData.UpgradesSaveData.Node { carId = 1, type = Turbo, level = 1, state = Collected });
+        up.SetUpgradeInProcess(1, Ecu, 1, 300);
+        var panel = Panel();
+        Assert.Equal(Collected, up.GetUpgradeState(1, Turbo, 1));
+        Assert.False(panel.stateBuy.activeSelf || panel.stateInProcess.gameObject.activeSelf);
+
+        up.ForceDeliveryUpgrade(1, Ecu, 1);
+        panel.Link(owner, 1, Turbo, 1);
+        Assert.Equal(InProcess, up.GetUpgradeState(1, Turbo, 1));
+        Assert.True(panel.stateInProcess.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void NotEnoughMoneyOpensTheShop()
     {
         Boot(100, 0, 0);

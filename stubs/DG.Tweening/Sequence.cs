@@ -35,7 +35,7 @@ namespace DG.Tweening
 					continue;
 				}
 				float local = tween.duration > 0 ? (time - m_starts[i]) / tween.duration : 1;
-				if (local >= 1)
+				if (local >= 1 || t >= 1)
 				{
 					tween.Complete();
 				}

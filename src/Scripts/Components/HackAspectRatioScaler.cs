@@ -24,7 +24,7 @@ public class HackAspectRatioScaler : MonoBehaviour
 
         if (m_referenceCanvasScaler != null && m_parentCanvas != null)
         {
-            float referenceScaleFactor = m_referenceCanvasScaler.canvas.scaleFactor;
+            float referenceScaleFactor = m_referenceCanvasScaler.GetComponent<Canvas>().scaleFactor;
 
             float scaleFactor = 1.0f / m_parentCanvas.scaleFactor * referenceScaleFactor;
             scaleFactor = Mathf.Clamp(scaleFactor, 0.0f, 1.0f);

@@ -50,7 +50,6 @@ internal class ttRotate : MonoBehaviour
 			_speed = speed;
 			_angle = 0;
 		}
-		_angle = UnityEngine.Random.Range(0f, 360f);
 	}
 
 	public void stop()

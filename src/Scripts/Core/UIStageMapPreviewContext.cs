@@ -28,6 +28,7 @@ public class UIStageMapPreviewContext : BaseContext
 	public float padding;
 	public float lineHalfThickness = 6.0f;
 
+	private string[] m_heightFormats;
 	
 	public override void OnActivate() 
 	{
@@ -39,10 +40,11 @@ public class UIStageMapPreviewContext : BaseContext
 		
 		stageLengthInfo.text = $"{m_minimapBuilder.finishDistance} / {m_minimapBuilder.trackLength:F0}";
 		stagePath.text = stage.levelResourcePath;
-		minHeight.text = string.Format(minHeight.text, m_minimapBuilder.minHeight.ToString("F1"));
-		maxHeight.text = string.Format(maxHeight.text, m_minimapBuilder.maxHeight.ToString("F1"));
-		finishHeight.text = string.Format(finishHeight.text, m_minimapBuilder.finishHeight.ToString("F1"));
-		avgHeight.text = string.Format(avgHeight.text, m_minimapBuilder.avgHeight.ToString("F1"), m_minimapBuilder.heightVariance.ToString("F1"));
+		m_heightFormats = m_heightFormats ?? new[] { minHeight.text, maxHeight.text, finishHeight.text, avgHeight.text };
+		minHeight.text = string.Format(m_heightFormats[0], m_minimapBuilder.minHeight.ToString("F1"));
+		maxHeight.text = string.Format(m_heightFormats[1], m_minimapBuilder.maxHeight.ToString("F1"));
+		finishHeight.text = string.Format(m_heightFormats[2], m_minimapBuilder.finishHeight.ToString("F1"));
+		avgHeight.text = string.Format(m_heightFormats[3], m_minimapBuilder.avgHeight.ToString("F1"), m_minimapBuilder.heightVariance.ToString("F1"));
 	}
 
 	private void OnGUI()

@@ -45,7 +45,7 @@ public class GameEvent_SpecialOffer : GameNotifyEvent
                 m_timer = curTime;
             }
 
-            if ((curTime - m_timer).Seconds >= APPEAR_DELAY_SECONDS)
+            if ((curTime - m_timer).TotalSeconds >= APPEAR_DELAY_SECONDS)
             {
                 m_isTimerOn = false;
                 return true;

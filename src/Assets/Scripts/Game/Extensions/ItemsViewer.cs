@@ -159,6 +159,7 @@ public class ItemsViewer : MonoBehaviour
         if (count <= 0)
         {
             ReleaseItem(itemCard);
+            m_items.Remove(itemCard);
         }
     }
 

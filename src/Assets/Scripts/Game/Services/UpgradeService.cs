@@ -107,7 +107,8 @@ public class UpgradeService : MonoBehaviour
 
     public bool SetUpgradeInProcess(int carId, UpgradeName upgradeType, int upgradeLevel, int setupTime)
     {
-        if (!IsUpgradeState(carId, upgradeType, upgradeLevel, CarUpgradeState.Unlocked) || !HasFreeMechanics())
+        var state = GetUpgradeState(carId, upgradeType, upgradeLevel);
+        if ((state != CarUpgradeState.Unlocked && state != CarUpgradeState.Collected) || !HasFreeMechanics())
         {
             return false;
         }
@@ -115,7 +116,7 @@ public class UpgradeService : MonoBehaviour
         SetState(carId, upgradeType, upgradeLevel, CarUpgradeState.InProcess);
         Debug.Log(string.Format("[Upgrades] car {0} {1} {2} in process for {3} s", carId, upgradeType, upgradeLevel, setupTime));
         // parts and money are taken (collected) and a mechanic starts at once, so Collected is never kept:
-        // the state panel asks again to start a Collected upgrade until it is no longer Collected
+        // a Collected upgrade, if one is stored, starts here too when the state panel asks
         if (UpgradeCollectedEvent != null)
         {
             UpgradeCollectedEvent(carId, upgradeType, upgradeLevel);

@@ -57,6 +57,7 @@ public class UISkipContext : BaseContext
     {
         m_moneyManager.OnGoldChanged -= OnGoldChanged;
         m_vipService.VIPLevelChangedEvent -= OnVIPChanged;
+        m_ads.RewardedAdResultEvent -= OnAdResult;
         base.OnDeactivate();
     }
 
@@ -101,10 +102,10 @@ public class UISkipContext : BaseContext
 
     private void OnAdResult(CustomShowAdResult res)
     {
+        m_ads.RewardedAdResultEvent -= OnAdResult;
         if (res == CustomShowAdResult.Finished)
         {
             m_skip.ProcessAdShow();
-            m_ads.RewardedAdResultEvent -= OnAdResult;
         }
     }
 

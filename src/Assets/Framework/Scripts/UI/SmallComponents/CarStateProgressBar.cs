@@ -100,7 +100,7 @@ public class CarStateProgressBar : MonoBehaviour
         float k1 = value.Remap(minValue, maxValue, 0f, 1f);
         float k2 = (addValue + value).Remap(minValue, maxValue, 0f, 1f);
         float diff = k2 - k1;
-        if (addValue != 0 && diff < ANIMATION_CLAMPED_STEP)
+        if (addValue > 0 && diff < ANIMATION_CLAMPED_STEP)
         {
             diff = Mathf.Clamp(diff*7, ANIMATION_CLAMPED_STEP, 1000);
         }

@@ -153,7 +153,7 @@ public class UpgradeStatePanel : MonoBehaviour
 
     private void SetVisualState(GameObject visualState)
     {
-        if ((m_visualState != visualState) || !m_visualState.activeInHierarchy)
+        if (m_visualState == null || (m_visualState != visualState) || !m_visualState.activeInHierarchy)
         {
             m_visualState = visualState;
 
@@ -172,6 +172,11 @@ public class UpgradeStatePanel : MonoBehaviour
             SetUpgradeInProcess();
 
             upgradeState = GetCurrentUpgradeState();
+
+            if (upgradeState != CarUpgradeState.Collected)
+            {
+                return; // started: the refresh after the start has shown the new state
+            }
         }
 
         if (upgradeState == CarUpgradeState.Unlocked)
@@ -434,6 +439,10 @@ public class UpgradeStatePanel : MonoBehaviour
         if (m_carUpgradeService.SetUpgradeInProcess(carId, upgradeType, upgradeLevel, m_upgrade.actualSetupTime))
         {
             m_moneyManager.SubMoney(m_cost);
+        }
+        else if (m_state == CarUpgradeState.Collected)
+        {
+            return; // refused: the Collected refresh that asked goes on; refreshing here would ask again without end
         }
 
         UpdateState();

@@ -134,7 +134,7 @@ public class MonologueContextBaseImpl : BaseContext
 		if (e.isPaused)
 		{
 			var canvasGroup = AsCanvasGroup();
-			DOTween.Kill(canvasGroup, false);
+			DOTween.Kill(canvasGroup, true);
 			canvasGroup.alpha = 1.0f;
 			m_fadeInTweener = null;
 		}

@@ -45,6 +45,10 @@ namespace UI.Animation.TweenedComponents
 		// Shows (or hides) every part at once, without animation.
 		public void SetActive(bool active)
 		{
+			if (m_sequence != null)
+			{
+				m_sequence.Kill(false);
+			}
 			m_tapBox.SetActive(active);
 			m_messageBox.SetActive(active);
 			m_tapBox.transform.localScale = Vector3.one;

@@ -18,6 +18,10 @@ namespace UI.Context.Rewards.Animations
 		private Vector3 m_origin;
 		private bool m_finished;
 
+		private void Awake()
+		{
+			m_origin = transform.localPosition;
+		}
 
 		public void Release()
         {

@@ -46,7 +46,7 @@ public class InventoryItemContainer : InventoryItem
 
     public void SilentOpenAll()
     {
-        while(count > 0)
+        for (int i = count; i > 0; i--)
             Open(null);
     }
 
