@@ -71,7 +71,7 @@ public class Inventory : MonoBehaviour
 
 	private void FixInventory()
 	{
-		bool containerChanged = false;
+		bool inventoryChanged = false;
 		for (int i = 0; i < m_items.Count; i++)
 		{
 			InventoryItem item = m_items[i];
@@ -81,7 +81,7 @@ public class Inventory : MonoBehaviour
 				{
 					Debug.LogWarning($"[Inventory] Correct container name: {item.stringId}");
 					item.stringId = item.stringId.Replace("_shop", string.Empty);
-					containerChanged = true;
+					inventoryChanged = true;
 				}
 			}
 		}
@@ -96,7 +96,7 @@ public class Inventory : MonoBehaviour
 				{
 					Debug.LogWarning($"[Inventory] Correct item none type for: {item.stringId} to: {rightType}");
 					item.type = rightType;
-					containerChanged = true;
+					inventoryChanged = true;
 				}
 				else
 				{
@@ -115,7 +115,7 @@ public class Inventory : MonoBehaviour
 				{
 					Debug.LogWarning($"[Inventory] Correct InventoryItem type for: {item.stringId} to: {newItem.GetType()}");
 					m_items[i] = newItem;
-					containerChanged = true;
+					inventoryChanged = true;
 				}
 				else
 				{
@@ -124,7 +124,7 @@ public class Inventory : MonoBehaviour
 			}
 		}
 
-		if (containerChanged)
+		if (inventoryChanged)
 		{
 			Save();
 		}

@@ -26,8 +26,8 @@ public class ttGizmoRef : ObjectRandomView
 			go.transform.localScale = transform.localScale;
 		}
 
-		Renderer[] rendListeners = go.GetComponentsInChildren<Renderer>();
-		if (rendListeners.Length == 0)
+		Renderer[] renderers = go.GetComponentsInChildren<Renderer>();
+		if (renderers.Length == 0)
 		{
 			if (!m_isSpawned)
 			{
@@ -37,11 +37,10 @@ public class ttGizmoRef : ObjectRandomView
 			return false;
 		}
 
-		bounds = rendListeners[0].bounds;
-		for (int i = 1; i < rendListeners.Length; i++)
+		bounds = renderers[0].bounds;
+		for (int i = 1; i < renderers.Length; i++)
 		{
-			var temp = rendListeners[i].bounds;
-			bounds.Encapsulate(temp);
+			bounds.Encapsulate(renderers[i].bounds);
 		}
 
 		if (!m_isSpawned)

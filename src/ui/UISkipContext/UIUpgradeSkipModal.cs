@@ -95,9 +95,9 @@ public class UIUpgradeSkipModal : UISkipContext
         Link(carId, upgradeType, upgradeLevel, owner.canvas.transform, false);
     }
         
-    public void Link(int carId, UpgradeName upgradeType, int upgradeLevel, Transform rezizedParent)
+    public void Link(int carId, UpgradeName upgradeType, int upgradeLevel, Transform resizedParent)
     {
-        Link(carId, upgradeType, upgradeLevel, rezizedParent, true);
+        Link(carId, upgradeType, upgradeLevel, resizedParent, true);
     }
 
     private void Link(int carId, UpgradeName upgradeType, int upgradeLevel, Transform newParent, bool resizeByParent)

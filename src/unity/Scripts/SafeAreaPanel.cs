@@ -3,11 +3,11 @@ using UnityEngine;
 [RequireComponent(typeof(RectTransform))]
 public class SafeAreaPanel : MonoBehaviour
 {
-    private RectTransform rectTramnsform;
+    private RectTransform m_rectTransform;
 
     private void Awake()
     {
-        rectTramnsform = GetComponent<RectTransform>();
+        m_rectTransform = GetComponent<RectTransform>();
         UpdateRectTransform();
     }
 
@@ -26,8 +26,8 @@ public class SafeAreaPanel : MonoBehaviour
         anchorMax.x /= Screen.width;
         anchorMax.y /= Screen.height;
 
-        rectTramnsform.anchorMin = anchorMin;
-        rectTramnsform.anchorMax = anchorMax;
+        m_rectTransform.anchorMin = anchorMin;
+        m_rectTransform.anchorMax = anchorMax;
     }
 
     private Rect GetSafeArea()

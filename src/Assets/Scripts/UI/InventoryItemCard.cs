@@ -125,7 +125,7 @@ public class InventoryItemCard : MonoBehaviour, IViewableItemCard
                 if (boosterItem != null)
                 {
                     isValidItem = true;
-                    var type = boosterItem.boosterType;
+                    var boosterType = boosterItem.boosterType;
 
                     var boosterTypeToNameMap = new Dictionary<Enums.BoosterType, string>
                     {
@@ -133,13 +133,13 @@ public class InventoryItemCard : MonoBehaviour, IViewableItemCard
                         { Enums.BoosterType.NitroRecovery2, "x4" }
                     };
 
-                    m_nameString = boosterTypeToNameMap.ContainsKey(type) ? boosterTypeToNameMap[type] : string.Empty;
+                    m_nameString = boosterTypeToNameMap.ContainsKey(boosterType) ? boosterTypeToNameMap[boosterType] : string.Empty;
 
                     if ( descriptionBadge != null )
                     {
                         var model = DependencyInjector.Resolve<BaseModel>();
                         var query = model.QueryAll<BoosterMetaGrom>();
-                        var boosterMetaGrom = query.Find(booster => booster.type == type);
+                        var boosterMetaGrom = query.Find(booster => booster.type == boosterType);
                         if (boosterMetaGrom != null)
                         {
                             m_descriptionString = boosterMetaGrom.GetDescription();

@@ -65,11 +65,11 @@ public static class InventoryUtils
 
     public static int ExtractCarPartLevel(string stringId)
     {
-        var lastIndexOfBloodySlash = stringId.LastIndexOf('_');
-        if (lastIndexOfBloodySlash != -1)
+        var separatorIndex = stringId.LastIndexOf('_');
+        if (separatorIndex != -1)
         {
-            ++lastIndexOfBloodySlash;
-            if (int.TryParse(stringId.Substring(lastIndexOfBloodySlash, stringId.Length - lastIndexOfBloodySlash), out var result))
+            ++separatorIndex;
+            if (int.TryParse(stringId.Substring(separatorIndex, stringId.Length - separatorIndex), out var result))
                 return result;
         }
         return 1;
@@ -357,10 +357,10 @@ public static class InventoryUtils
         {
             if(dropReward != null && dropReward.dropItems != null && !dropReward.dropItems.isEmpty)
             {
-                var ts = GenerateItems(dropReward.dropItems, false);
-                if(ts != null && ts.Count > 0)
+                var generatedItems = GenerateItems(dropReward.dropItems, false);
+                if(generatedItems != null && generatedItems.Count > 0)
                 {
-                    items.AddRange(ts);
+                    items.AddRange(generatedItems);
                 }
             }
         }

@@ -23,7 +23,7 @@ public class UpgradeInstalledSoundPlayer : MonoBehaviour
             service.UpgradeInstalledEvent -= OnUpgradeInstalled;
     }
 
-    private void OnUpgradeInstalled(int carId, UpgradeName upgradeName, int arg)
+    private void OnUpgradeInstalled(int carId, UpgradeName upgradeName, int upgradeLevel)
     {
         switch (upgradeName)
         {

@@ -51,11 +51,11 @@ namespace UI.Context.Finish.Animations
             bossAnimation.bossIcon.SetAvatar(characterId);
 
             var model = DI.DependencyInjector.Resolve<DB.BaseModel>();
-            var chChar = model.GetById<DB.Meta.MonologueCharacterMetaGrom>(characterId);
+            var character = model.GetById<DB.Meta.MonologueCharacterMetaGrom>(characterId);
 
-            if (chChar != null)
+            if (character != null)
             {
-                bossAnimation.bossIcon.SetSprite(UIUtils.LoadCharacterSprite(chChar.avatar));
+                bossAnimation.bossIcon.SetSprite(UIUtils.LoadCharacterSprite(character.avatar));
                 bossAnimation.gameObject.SetActive(true);
             }
 
