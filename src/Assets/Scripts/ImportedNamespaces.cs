@@ -1,4 +1,4 @@
-// Namespaces that first-commit files import but use nothing from (RootCanvas.cs, UIUpgradeSkipModal.cs, UIRewardContext.cs).
+// Namespaces that RootCanvas.cs, UIUpgradeSkipModal.cs and UIRewardContext.cs import but use nothing from.
 namespace K2D { }
 namespace Map { }
 namespace Modules.General { }

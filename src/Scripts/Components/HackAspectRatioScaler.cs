@@ -28,7 +28,7 @@ public class HackAspectRatioScaler : MonoBehaviour
 
             float scaleFactor = 1.0f / m_parentCanvas.scaleFactor * referenceScaleFactor;
             scaleFactor = Mathf.Clamp(scaleFactor, 0.0f, 1.0f);
-            float currentAspect = (float)Screen.width / (float)Screen.height;
+            float currentAspect = (float)Screen.width / Screen.height;
             currentAspect = Mathf.Max(currentAspect, FOUR_BY_THREE_ASPECT_VALUE);
             currentAspect = Mathf.Min(currentAspect, SIXTEEN_BY_NINE_ASPECT_VALUE);
             float inverseRatio = 1.0f - (currentAspect - FOUR_BY_THREE_ASPECT_VALUE) / (SIXTEEN_BY_NINE_ASPECT_VALUE - FOUR_BY_THREE_ASPECT_VALUE );

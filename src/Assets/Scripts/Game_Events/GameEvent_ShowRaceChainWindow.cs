@@ -17,7 +17,7 @@ public class GameEvent_ShowRaceChainWindow : GameNotifyEvent
         return (m_completedStageId >= 0);
     }
 
-    public void Init(int completedStageId = -1, int campaignId = 5000)
+    public void Init(int completedStageId = -1, int campaignId = CampaignsIds.MAIN_CAMPAIGN_ID)
     {
         InnerInit();
         m_raceChainContext = null;

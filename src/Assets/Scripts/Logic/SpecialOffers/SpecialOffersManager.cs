@@ -154,7 +154,7 @@ public class SpecialOffersManager : MonoBehaviour
     public List<StoreItemMetaMivatro> GetSortedAvailableOffersAsStoreItems()
     {
         SpecialOffersSaveData saveData = this.offersSaveData;
-        List<StoreItemMetaMivatro> networkSuccessResult = new List<StoreItemMetaMivatro>(saveData.actualOffersIds.Count);
+        List<StoreItemMetaMivatro> availableOffers = new List<StoreItemMetaMivatro>(saveData.actualOffersIds.Count);
 
         for(int i = saveData.actualOffersIds.Count - 1; i >= 0; i--)
         {
@@ -162,11 +162,11 @@ public class SpecialOffersManager : MonoBehaviour
             StoreItemMetaMivatro shopItem = FindSpecialStoreItem(actualOfferId);
             if (shopItem != null)
             {
-                networkSuccessResult.Add(shopItem);
+                availableOffers.Add(shopItem);
             }
         }
 
-        return networkSuccessResult;
+        return availableOffers;
     }
 
     public bool IsOfferAvailable(StoreItemMetaMivatro shopItem)
@@ -371,7 +371,7 @@ public class SpecialOffersManager : MonoBehaviour
 
         StoreItemMetaMivatro result = null;
         long earliestFinishTime = -1;
-        long bannerHideTime = specOffersParams.bannerHideTimeMinutes * 60;
+        long bannerHideTime = specOffersParams.bannerHideTimeMinutes * TimeTracker.TIME_MINUTE;
         
         foreach (var offerId in offersSaveData.actualOffersIds)
         {
@@ -405,7 +405,7 @@ public class SpecialOffersManager : MonoBehaviour
     {
         if (offersSaveData.actualOffersIds.Contains(item.id))
         {
-            long duration = specOffersParams.bannerRestartTimeMinutes * 60;
+            long duration = specOffersParams.bannerRestartTimeMinutes * TimeTracker.TIME_MINUTE;
             SetupBannerTimer(item, duration);
         }
         else

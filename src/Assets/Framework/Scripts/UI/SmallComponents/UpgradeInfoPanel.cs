@@ -63,7 +63,7 @@ public class UpgradeInfoPanel : MonoBehaviour
 
         speedBar.unitsTag = isUnitMph ? "#ui_setSpeedUnitMPH" : "#ui_setSpeedUnitKMH";
         speedBar.formatType = string.Empty;
-        speedBar.Set(actualMin, actualMax, actualSpeed, (float)(actualAdd));
+        speedBar.Set(actualMin, actualMax, actualSpeed, actualAdd);
 
         float currHorsePower = Mathf.Round(m_currSpecs.horsePower);
         float minHorsePower = Mathf.Round(carParams.minHorsePower);

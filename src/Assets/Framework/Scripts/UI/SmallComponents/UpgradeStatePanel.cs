@@ -236,7 +236,7 @@ public class UpgradeStatePanel : MonoBehaviour
                 m_moneyManager.OnMoneyChanged += OnMoneyChanged;
                 m_moneyManager.OnGoldChanged += OnMoneyChanged;
 
-                var timeString = UIUtils.TimeToString((float) m_upgrade.actualSetupTime);
+                var timeString = UIUtils.TimeToString(m_upgrade.actualSetupTime);
                 var cost = m_cost.FormatCash();
 
                 costTexts.ForEach(item => UIUtils.SetText(item, cost));
