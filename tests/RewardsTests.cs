@@ -69,10 +69,10 @@ public class RewardsTests
         return e;
     }
 
-    private static GameNotifyEvent Chapter(int chapterId, bool higherstPriority)
+    private static GameNotifyEvent Chapter(int chapterId, bool highestPriority)
     {
         var e = new GameEvent_ChapterComplete();
-        e.Init(chapterId, 1, higherstPriority);
+        e.Init(chapterId, 1, highestPriority);
         return e;
     }
 

@@ -6,19 +6,19 @@ public class ScrollRectMove : MonoBehaviour, IBeginDragHandler, IEndDragHandler 
 
     public Vector2 speed;
 
-    private ScrollRect m_scollRect;
+    private ScrollRect m_scrollRect;
     private bool m_isDrag;
 
     private void Awake()
     {
-        m_scollRect = GetComponentInChildren<ScrollRect>();
+        m_scrollRect = GetComponentInChildren<ScrollRect>();
     }
 
     void Update()
     {
         if (!m_isDrag && speed != Vector2.zero)
         {
-            m_scollRect.normalizedPosition += speed * Time.deltaTime;
+            m_scrollRect.normalizedPosition += speed * Time.deltaTime;
         }
     }
 

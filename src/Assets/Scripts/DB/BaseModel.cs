@@ -57,12 +57,12 @@ namespace DB
             return result;
         }
 
-        public T Get<T>(Func<T, bool> predicat) where T : class, IDbItem
+        public T Get<T>(Func<T, bool> predicate) where T : class, IDbItem
         {
-            T result = mivatroDBManager.Get(predicat);
+            T result = mivatroDBManager.Get(predicate);
             if (result == null)
             {
-                result = xmlDBManager.Get(predicat);
+                result = xmlDBManager.Get(predicate);
             }
 
             return result;
@@ -79,7 +79,7 @@ namespace DB
             return result;
         }
 
-        public T Aggregate<T>(Func<T, T, T> aggregateFucn) where T : class, IDbItem
+        public T Aggregate<T>(Func<T, T, T> aggregateFunc) where T : class, IDbItem
         {
             var col = QueryAll<T>();
             if (col.Count == 0)
@@ -91,13 +91,13 @@ namespace DB
             for (int i = 1; i < col.Count; i++)
             {
                 T item = col[i];
-                result = aggregateFucn(result, item);
+                result = aggregateFunc(result, item);
             }
 
             return result;
         }
 
-        public T FilteredAggregate<T>(Predicate<T> filterFunc, Func<T, T, T> aggregateFucn) where T : class, IDbItem
+        public T FilteredAggregate<T>(Predicate<T> filterFunc, Func<T, T, T> aggregateFunc) where T : class, IDbItem
         {
             var col = QueryAll<T>();
             if (col.Count == 0)
@@ -120,7 +120,7 @@ namespace DB
                 }
                 else
                 {
-                    result = aggregateFucn(result, item);
+                    result = aggregateFunc(result, item);
                 }
             }
 

@@ -7,7 +7,7 @@ public class GameEvent_ChapterComplete : GameNotifyEvent
     private int m_stageId;
     private int m_chapterId;
 
-    private bool m_higherstPriority;
+    private bool m_highestPriority;
 
     public GameEvent_ChapterComplete()
     {
@@ -18,12 +18,12 @@ public class GameEvent_ChapterComplete : GameNotifyEvent
         get { return m_chapterId; }
     }
 
-    public void Init(int chapterId, int stageId, bool higherstPriority)
+    public void Init(int chapterId, int stageId, bool highestPriority)
     {
-        m_higherstPriority = false;
+        m_highestPriority = false;
         m_stageId = stageId;
         m_chapterId = chapterId;
-        m_higherstPriority = higherstPriority;
+        m_highestPriority = highestPriority;
         InnerInit();
     }
 
@@ -34,7 +34,7 @@ public class GameEvent_ChapterComplete : GameNotifyEvent
 
     public override int GetPriority()
     {
-        return m_higherstPriority ? 0 : 4000;
+        return m_highestPriority ? 0 : 4000;
     }
 
     public override SaveData.GameEventSaveData GetSaveData()

@@ -10,8 +10,7 @@ namespace Utils.UI
             Toggle[] ts = g.GetComponentsInChildren<Toggle>();
             for (int i = 0; i < ts.Length; i++)
             {
-                Toggle t = ts[i];
-                t.isOn = false;
+                ts[i].isOn = false;
             }
             g.SetAllTogglesOff();
             if (index >= 0 && ts.Length > index) {

@@ -68,7 +68,7 @@ public class SpecialOffersManager : MonoBehaviour
         m_specialStoreItems = m_model.QueryAll<StoreItemMetaMivatro>().FindAll(item => item.itemType == StoreItemType.Special);
             
         GlobalEventSystem.GlobalEventSystem<PlayerDataHasAppliedFromServerEvent>.EventHappened += this.OnSynchronized;
-        GlobalEventSystem.GlobalEventSystem<PurchasesNowAvailable>.EventHappened += this.OnPurchasesAvaliable;
+        GlobalEventSystem.GlobalEventSystem<PurchasesNowAvailable>.EventHappened += this.OnPurchasesAvailable;
         GlobalEventSystem.GlobalEventSystem<PurchaseSuccessfulEvent>.EventHappened += OnPurchaseSuccessfulEvent;
         GlobalEventSystem.GlobalEventSystem<GameStateViewReadyEvent>.EventHappened += OnGameStateViewReady;
     }
@@ -81,7 +81,7 @@ public class SpecialOffersManager : MonoBehaviour
     private void OnDestroy()
     {
         GlobalEventSystem.GlobalEventSystem<PlayerDataHasAppliedFromServerEvent>.EventHappened -= this.OnSynchronized;
-        GlobalEventSystem.GlobalEventSystem<PurchasesNowAvailable>.EventHappened -= this.OnPurchasesAvaliable;
+        GlobalEventSystem.GlobalEventSystem<PurchasesNowAvailable>.EventHappened -= this.OnPurchasesAvailable;
         GlobalEventSystem.GlobalEventSystem<PurchaseSuccessfulEvent>.EventHappened -= OnPurchaseSuccessfulEvent;
         GlobalEventSystem.GlobalEventSystem<GameStateViewReadyEvent>.EventHappened -= OnGameStateViewReady;
     }
@@ -136,7 +136,7 @@ public class SpecialOffersManager : MonoBehaviour
         }
     }
 
-    private void OnPurchasesAvaliable(PurchasesNowAvailable ev)
+    private void OnPurchasesAvailable(PurchasesNowAvailable ev)
     {
         Initialize();
     }

@@ -32,7 +32,7 @@ public class MonologueContextBaseImpl : BaseContext
 
 	private MonologueAnimator m_animator;
 	private Tweener m_fadeInTweener;
-	private int m_showedMonlogueID;
+	private int m_showedMonologueID;
 
 	private MonologueCharacterOrientation m_characterOrientation;
 
@@ -111,10 +111,10 @@ public class MonologueContextBaseImpl : BaseContext
 		base.OnDeactivate();
 
 		GlobalEventSystem.GlobalEventSystem<GamePausedEvent>.EventHappened -= OnGamePaused;
-		if (m_showedMonlogueID >= 0)
+		if (m_showedMonologueID >= 0)
 		{
 			var save = DependencyInjector.Resolve<SaveDataProxy>().Get<ViewedMonologuesSaveData>();
-			save.SetMonologueViewed(m_showedMonlogueID);
+			save.SetMonologueViewed(m_showedMonologueID);
 		}
 
 		onCloseAction.SafeCall();
@@ -222,7 +222,7 @@ public class MonologueContextBaseImpl : BaseContext
 
     protected virtual void SetData(int monologueID, Sprite characterSprite, string localizedTitle, string localizedMessage)
 	{
-		m_showedMonlogueID = monologueID;
+		m_showedMonologueID = monologueID;
 
 		monologuePanel.characterAvatar.sprite = characterSprite;
         monologuePanel.characterAvatar.gameObject.SetActive(characterSprite != null);
